@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CustomerApp
+{
+    [XamlFilePath("MainControlTemplate.xaml")]
+	public partial class MainControlTemplate : ResourceDictionary
+	{
+		public MainControlTemplate()
+		{
+			// Loads the XAML resources, including LoadingControlTemplate, into this dictionary.
+			InitializeComponent();
+		}
+	}
+}

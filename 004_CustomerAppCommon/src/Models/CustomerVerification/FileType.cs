@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace CustomerApp.Common.Models.CustomerVerification
+{
+    public enum FileType
+    {
+        /// <summary>
+        /// Serializers that honour EnumMember write this MIME string, not Jpeg.
+        /// </summary>
+        [EnumMember(Value = "image/jpeg")]
+        Jpeg
+    }
+}

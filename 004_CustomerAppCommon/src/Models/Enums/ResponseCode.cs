@@ -1,0 +1,17 @@
+namespace CustomerApp.Common.Models.Enums
+{
+    /// <summary>
+    /// Success is 0, so an unset code reads as Success.
+    /// </summary>
+    public enum ResponseCode
+    {
+        Success,
+        NotConnected,
+        Unauthorized,
+        Error,
+        ConfigurationError,
+        BackendNotFound,
+        ApiError,
+        Forbidden
+    }
+}

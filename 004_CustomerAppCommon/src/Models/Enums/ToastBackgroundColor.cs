@@ -1,0 +1,20 @@
+using System.ComponentModel;
+
+namespace CustomerApp.Common.Models.Enums
+{
+    /// <summary>
+    /// Each Description holds the hex colour for that toast, read through the attribute.
+    /// </summary>
+    public enum ToastBackgroundColor
+    {
+        // blue
+        [Description("#2c7aa0")]
+        Info = 0,
+        // red
+        [Description("#a55258")]
+        Error = 1,
+        // green
+        [Description("#55a552")]
+        Success = 2
+    }
+}

@@ -1,0 +1,19 @@
+namespace CustomerApp.Common.Places
+{
+    /// <summary>
+    /// The available place types.
+    /// </summary>
+    public enum PlaceType
+    {
+        /// <summary>
+        /// All is 0, so an unset place type is All.
+        /// </summary>
+        All,
+        Geocode,
+        Address,
+        Establishment,
+        Regions,
+        Cities,
+        PostalCode
+    }
+}
