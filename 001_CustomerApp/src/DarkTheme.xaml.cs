@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace CustomerApp
 {
     [ExcludeFromCodeCoverage]
-    [XamlFilePath("Themes/DarkTheme.xaml")]
     public partial class DarkTheme
     {
         public DarkTheme()

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CustomerApp
 {
-    [XamlFilePath("MainControlTemplate.xaml")]
 	public partial class MainControlTemplate : ResourceDictionary
 	{
 		public MainControlTemplate()

@@ -6,6 +6,7 @@ namespace Concrete.Mobile.Media
     public enum MediaType
     {
         Photo,
-        Video
+        Video,
+        Image = Photo
     }
 }

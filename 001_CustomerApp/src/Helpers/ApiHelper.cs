@@ -25,7 +25,8 @@ namespace CustomerApp.Helpers
         {
             get
             {
-                return "https://api.customerapp.example";
+                // CUSTOMERAPP_API_URL points the app at another host, such as a local stand-in.
+                return Environment.GetEnvironmentVariable("CUSTOMERAPP_API_URL") ?? "https://api.customerapp.example";
             }
         }
 

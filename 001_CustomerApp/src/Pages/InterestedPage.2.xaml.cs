@@ -1,4 +1,3 @@
-using FreshMvvm;
 using CustomerApp.Pages.Base;
 using CustomerApp.Services;
 using CustomerApp.PageModels;

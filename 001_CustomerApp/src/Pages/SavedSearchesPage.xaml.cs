@@ -1,7 +1,6 @@
 using CustomerApp.Common;
 using CustomerApp.ViewModels;
 using CustomerApp.Views;
-using FreshMvvm;
 using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -20,6 +20,11 @@ namespace CustomerApp.Services
         private HttpMessageHandler _handler;
 
         /// <summary>
+        /// GOOGLE_MAPS_API_URL points the calls at another host, such as a local stand-in.
+        /// </summary>
+        private static string MapsApiUrl => Environment.GetEnvironmentVariable("GOOGLE_MAPS_API_URL") ?? "https://maps.googleapis.com";
+
+        /// <summary>
         /// When set, each request is sent through this handler instead of the default one. A change
         /// is announced only when the new value differs from the current one.
         /// </summary>
@@ -93,7 +98,7 @@ namespace CustomerApp.Services
         //
         public string CreateDetailsRequestUri(string place_id, string apiKey, PlacesFieldList fields)
         {
-            string uri = "https://maps.googleapis.com/maps/api/place/details/json";
+            string uri = MapsApiUrl + "/maps/api/place/details/json";
 
             uri += "?placeid=" + Uri.EscapeUriString(place_id);
             uri += "&key=" + apiKey;
@@ -173,7 +178,7 @@ namespace CustomerApp.Services
         {
             // The filter asks for results matching both state and city. For example, state "tx"
             // and city "Austin" give components=administrative_area:tx|locality:Austin.
-            return "https://maps.googleapis.com/maps/api/geocode/json?components=" + $"administrative_area:{state}|locality:{Uri.EscapeUriString(city)}" + "&key=" + apiKey;
+            return MapsApiUrl + "/maps/api/geocode/json?components=" + $"administrative_area:{state}|locality:{Uri.EscapeUriString(city)}" + "&key=" + apiKey;
         }
 
         //
@@ -236,7 +241,7 @@ namespace CustomerApp.Services
         //
         public string CreateGeocodeRequestUri(string latitude, string longitude, string apiKey)
         {
-            string uri = "https://maps.googleapis.com/maps/api/geocode/json";
+            string uri = MapsApiUrl + "/maps/api/geocode/json";
 
             // Coordinates are inserted as passed. For example, "30.26" and "-97.74" give
             // latlng=30.26,-97.74.
@@ -311,7 +316,7 @@ namespace CustomerApp.Services
             PlaceType type,
             GoogleAPILanguage language)
         {
-            string uri = "https://maps.googleapis.com/maps/api/place/autocomplete/json";
+            string uri = MapsApiUrl + "/maps/api/place/autocomplete/json";
             string newValue = Uri.EscapeUriString(newTextValue);
 
             var placeTypeValue = PlaceTypeValue(type);

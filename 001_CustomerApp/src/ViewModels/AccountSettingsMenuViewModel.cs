@@ -10,6 +10,7 @@ using CustomerApp.Resx;
 using FormsToolkit;
 using MvvmHelpers;
 using Xamarin.Forms;
+using MessageKeys = CustomerApp.Common.Constants.MessagingConstants;
 
 namespace CustomerApp.ViewModels
 {

@@ -7,6 +7,7 @@ using CustomerApp.Common.Models.Enums;
 using CustomerApp.Resx;
 using Refit;
 using Xamarin.Forms;
+using MessengerMessageType = CustomerApp.Common.Constants.MessagingConstants;
 
 namespace CustomerApp.ViewModels
 {

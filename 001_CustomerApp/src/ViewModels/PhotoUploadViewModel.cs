@@ -17,7 +17,6 @@ using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models;
 using CustomerApp.Common.Models.Enums;
 using CustomerApp.Common.Models.Requests;
-using FreshMvvm;
 using Newtonsoft.Json;
 using Plugin.Media.Abstractions;
 using MvvmHelpers;

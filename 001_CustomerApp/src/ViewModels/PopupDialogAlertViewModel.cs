@@ -3,7 +3,6 @@ using System.Windows.Input;
 using CustomerApp.Common;
 using CustomerApp.Common.Models;
 using CustomerApp.Common.Models.Enums;
-using FreshMvvm;
 using Xamarin.Forms;
 
 namespace CustomerApp.ViewModels

@@ -5,7 +5,7 @@ namespace CustomerApp.Common.Helpers
 {
     public static class ModelMapper
     {
-        public static ListingSummary ToListingSummary(Listing listing)
+        public static ListingSummary ToListingSummary(this Listing listing)
         {
             // The summary's Source comes from the parsed id, not from a field on the listing.
             var listingDispositionId = DispositionId.Parse(listing.Id);

@@ -24,7 +24,7 @@ namespace CustomerApp.Common.Models
 
         public string Slug { get; set; }
 
-        public Coordinates Coordinates { get; set; }
+        public Coordinate Coordinates { get; set; }
 
         public Market[] Markets { get; set; }
 

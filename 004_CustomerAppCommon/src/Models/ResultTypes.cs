@@ -11,6 +11,7 @@ namespace CustomerApp.Common.Models
         NotFound = 3,
         NotImplemented = 4,
         ValidationError = 5,
-        Other = 6
+        Other = 6,
+        Validation = ValidationError
     }
 }

@@ -14,6 +14,13 @@ namespace CustomerApp.Common.Places
         Establishment,
         Regions,
         Cities,
-        PostalCode
+        PostalCodes,
+
+        // The kinds of place a picked result is, named as the search screen names them.
+        ADDRESS = Address,
+        CITY = Cities,
+        ZIP = PostalCodes,
+        POI = Establishment,
+        NONE = All
     }
 }

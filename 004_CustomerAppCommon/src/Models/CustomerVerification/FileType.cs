@@ -5,9 +5,9 @@ namespace CustomerApp.Common.Models.CustomerVerification
     public enum FileType
     {
         /// <summary>
-        /// Serializers that honour EnumMember write this MIME string, not Jpeg.
+        /// Serializers that honour EnumMember write this MIME string, not JPG.
         /// </summary>
         [EnumMember(Value = "image/jpeg")]
-        Jpeg
+        JPG
     }
 }

@@ -6,6 +6,6 @@ namespace CustomerApp.Common.Models.CustomerVerification
     public enum PhotoStatus
     {
         Rejected,
-        Accepted
+        Received
     }
 }

@@ -5,8 +5,8 @@ namespace CustomerApp.Common.Models.CustomerVerification
     /// </summary>
     public enum PhotoType
     {
-        DriversLicenseFront,
-        DriversLicenseBack,
-        Selfie
+        DriverLicenseFront,
+        DriverLicenseBack,
+        Face
     }
 }

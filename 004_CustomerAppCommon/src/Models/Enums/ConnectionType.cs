@@ -1,12 +1,14 @@
 namespace CustomerApp.Common.Models.Enums
 {
     /// <summary>
-    /// None is last, so default(ConnectionType) is Offercomp, not None.
+    /// Offercomp is first, so default(ConnectionType) is Offercomp, not None.
     /// </summary>
     public enum ConnectionType
     {
         Offercomp,
         HelixEntity,
-        None
+        None,
+        MobileApp,
+        WebApp
     }
 }

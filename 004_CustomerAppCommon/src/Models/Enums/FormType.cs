@@ -9,6 +9,7 @@ namespace CustomerApp.Common.Models.Enums
         PostInspectionSurvey,
         RequestInfo,
         BuyLandingInterest,
-        MarketingLandingInterest
+        MarketingLandingInterest,
+        InterestListing
     }
 }

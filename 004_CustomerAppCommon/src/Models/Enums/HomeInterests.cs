@@ -5,13 +5,10 @@ namespace CustomerApp.Common.Models.Enums
     public enum HomeInterests
     {
         [Display(Name = "Very Interested")]
-        VeryInterested = 0,
+        Interested = 0,
         [Display(Name = "Somewhat Interested")]
-        SomewhatInterested = 1,
-        /// <summary>
-        /// The member Nope is shown to users as Not Interested.
-        /// </summary>
+        Possibly = 1,
         [Display(Name = "Not Interested")]
-        Nope = 2
+        NotInterested = 2
     }
 }

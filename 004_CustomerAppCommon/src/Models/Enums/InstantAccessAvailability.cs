@@ -22,5 +22,15 @@ namespace CustomerApp.Common.Models.Enums
         CustomerBlocklistedWithDenial = 1 << 9,
         CustomerBlocklistedWithAlert = 1 << 10,
         CustomerWithoutEmailVerification = 1 << 11,
+
+        // Other names the app uses for the same reasons.
+        OK = Available,
+        Yes = Available,
+        Error = UnavailableDueToUnspecifiedReason,
+        UnknownError = UnavailableDueToUnspecifiedReason,
+        NotAvailable = UnavailableDueToUnspecifiedReason,
+        Disabled = UnavailableDueToUnspecifiedReason,
+        NotVerified = CustomerWithoutDriversLicenseVerification,
+        EmailVerificationRequired = CustomerWithoutEmailVerification,
     }
 }

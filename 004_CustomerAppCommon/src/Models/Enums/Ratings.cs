@@ -16,6 +16,8 @@ namespace CustomerApp.Common.Models.Enums
         [Display(Name = "2 - Poor")]
         Poor = 3,
         [Display(Name = "1 - Very Poor")]
-        VeryPoor = 4
+        VeryPoor = 4,
+        [Display(Name = "Did Not Find Time")]
+        DidNotFindTime = 5
     }
 }

@@ -12,6 +12,11 @@ namespace CustomerApp.Common.Models.Enums
         ConfigurationError,
         BackendNotFound,
         ApiError,
-        Forbidden
+        Forbidden,
+        BadRequest,
+        InvalidUrl,
+        InternalServerError,
+        Unknown,
+        Ok = Success
     }
 }

@@ -13,6 +13,12 @@ namespace CustomerApp.Common.Models.Enums
         ShowingKeyRequestedCustomerCare,
         ShowingAccessCodeRequestedCustomerCare,
         ShowingAccessCodeReturnedCustomerCare,
-        ShowingAccessCodeConfirmedSuccessCustomerCare
+        ShowingAccessCodeConfirmedSuccessCustomerCare,
+        Pending,
+        OpeningDoor,
+        Confirmed,
+        NeedHelpOpeningDoor,
+        Completed,
+        CompletedViaAccesscode
     }
 }

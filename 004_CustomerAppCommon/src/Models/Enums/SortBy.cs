@@ -14,12 +14,28 @@ namespace CustomerApp.Common.Models.Enums
         [Display(Name = "Time on Market")]
         NewestListings = 2,
         [Display(Name = "Price (Low to High)")]
-        LowestPrice = 3,
+        PriceAsc = 3,
         [Display(Name = "Price (High to Low)")]
-        HighestPrice = 4,
+        PriceDesc = 4,
         [Display(Name = "Square Footage")]
-        LargestSqFt = 5,
+        FootageDesc = 5,
         [Display(Name = "Nearby")]
-        Nearby = 6
+        Nearby = 6,
+
+        // Other names the screens use for the same sorts; each carries its sort's display name.
+        [Display(Name = "None")]
+        Default = None,
+        [Display(Name = "None")]
+        Perfect = None,
+        [Display(Name = "None")]
+        MinReserve = None,
+        [Display(Name = "Recommended")]
+        Featured = Recommended,
+        [Display(Name = "Time on Market")]
+        Newest = NewestListings,
+        [Display(Name = "Time on Market")]
+        StartDate = NewestListings,
+        [Display(Name = "Nearby")]
+        Distance = Nearby
     }
 }
