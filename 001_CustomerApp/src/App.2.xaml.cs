@@ -8,7 +8,6 @@ namespace CustomerApp
     /// <summary>
     /// The app.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public partial class App : Application
     {
         /// <summary>

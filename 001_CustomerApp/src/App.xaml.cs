@@ -50,13 +50,13 @@ namespace CustomerApp
             {
                 return new RefitSettings
                 {
-                    ContentSerializer = new JsonContentSerializer(new JsonSerializerSettings
+                    ContentSerializer = new NewtonsoftJsonContentSerializer(new JsonSerializerSettings
                     {
                         ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver(),
                         DefaultValueHandling = DefaultValueHandling.Include,
                         DateFormatHandling = DateFormatHandling.IsoDateFormat
                     }),
-                    AuthorizationHeaderValueGetter = new System.Func<System.Threading.Tasks.Task<string>>(async () => await FreshIOC.Container.Resolve<IAuthenticationService>().GetAccessToken())
+                    AuthorizationHeaderValueGetter = async (request, cancellationToken) => await FreshIOC.Container.Resolve<IAuthenticationService>().GetAccessToken()
                 };
             }
         }

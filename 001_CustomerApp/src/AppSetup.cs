@@ -61,7 +61,7 @@ namespace CustomerApp
         /// </summary>
         private RefitSettings BuyApiCustomRefitSettings => new RefitSettings
         {
-            ContentSerializer = new JsonContentSerializer(
+            ContentSerializer = new NewtonsoftJsonContentSerializer(
                 new Newtonsoft.Json.JsonSerializerSettings()
                 {
                     ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver(),
@@ -71,7 +71,7 @@ namespace CustomerApp
                     Converters = { new FixedIsoDateTimeOffsetConverter(), new DispositionIdConverter() }
                 }
             ),
-            AuthorizationHeaderValueGetter = async () => await FreshIOC.Container.Resolve<IAuthenticationService>().GetAccessToken(),
+            AuthorizationHeaderValueGetter = async (request, cancellationToken) => await FreshIOC.Container.Resolve<IAuthenticationService>().GetAccessToken(),
             HttpMessageHandlerFactory = () => FreshTinyIOCBuiltIn.Current.Resolve<HttpMessageHandler>()
         };
 

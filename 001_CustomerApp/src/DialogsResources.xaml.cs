@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using CustomerApp.Styles;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XamlStyles = CustomerApp.Styles.XamlStyles;
 
 namespace CustomerApp
 {
@@ -13,6 +12,14 @@ namespace CustomerApp
         {
             // Loads the XAML definitions; without it, dialog lookups find nothing.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Loads the dictionary from its XAML when a XAML loader is asked for it at run time.
+        /// </summary>
+        private void __InitComponentRuntime()
+        {
+            this.LoadFromXaml(typeof(DialogsResources));
         }
     }
 }

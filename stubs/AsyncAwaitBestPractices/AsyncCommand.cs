@@ -65,7 +65,7 @@ namespace AsyncAwaitBestPractices.MVVM
                 task = Task.FromException(e);
             }
 
-            task.SafeFireAndForget(e => Console.Error.WriteLine("A command failed: " + e));
+            task.FireAndForget(e => Console.Error.WriteLine("A command failed: " + e));
         }
     }
 

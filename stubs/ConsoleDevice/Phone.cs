@@ -69,9 +69,10 @@ namespace ConsoleDevice
         public PhoneThread MainThread => _mainThread;
 
         /// <summary>
-        /// What the phone handed to other apps, oldest first: "browser: https://...",
-        /// "external browser: ...", "dialler: 18005550100", "mail: to ... | subject ... | body ...",
-        /// "share: ...", "camera: path", "photo album: path".
+        /// What the phone handed to other apps since the app was loaded, oldest first:
+        /// "browser: https://...", "external browser: ...", "dialler: 18005550100",
+        /// "mail: mailto:...", "maps: geo:...", "share: title | text", "camera: path",
+        /// "photo album: path".
         /// </summary>
         public IReadOnlyList<string> Opened
         {
@@ -429,7 +430,7 @@ namespace ConsoleDevice
                 return;
             }
 
-            foreach (var page in ScreenReader.AllPages())
+            foreach (var page in ScreenReader.AllPages().ToList())
             {
                 if (!page.IsPlatformEnabled)
                 {

@@ -108,10 +108,13 @@ namespace ConsoleDevice
 
         public IReadOnlyList<ScreenItem> Items { get; }
 
-        /// <summary>True if any item's text, AutomationId or the title contains <paramref name="text"/>.</summary>
+        /// <summary>
+        /// True if the title, the page's type name, an item's text or an AutomationId contains
+        /// <paramref name="text"/>.
+        /// </summary>
         public bool Contains(string text)
         {
-            return Title.Contains(text) || Items.Any(item => item.Text.Contains(text) || (item.AutomationId != null && item.AutomationId.Contains(text)));
+            return Title.Contains(text) || (Page != null && Page.GetType().Name.Contains(text)) || Items.Any(item => item.Text.Contains(text) || (item.AutomationId != null && item.AutomationId.Contains(text)));
         }
 
         public override string ToString()

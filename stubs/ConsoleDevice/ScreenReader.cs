@@ -206,7 +206,26 @@ namespace ConsoleDevice
             }
 
             _items.AddRange(overlays);
+            DropHiddenItemViews();
             return new Screen(top, top.Title, _items);
+        }
+
+        /// <summary>Lets go of the item views of collection views that are no longer shown.</summary>
+        void DropHiddenItemViews()
+        {
+            var shown = new HashSet<Element>(_visible);
+            foreach (var key in _itemViews.Keys.Where(key => !shown.Contains(key.Key)).ToList())
+            {
+                foreach (var pair in _itemViews[key])
+                {
+                    if (pair.Value != null)
+                    {
+                        key.Key.RemoveLogicalChild(pair.Value);
+                    }
+                }
+
+                _itemViews.Remove(key);
+            }
         }
 
         void ReadTabs(IReadOnlyList<Page> pages)

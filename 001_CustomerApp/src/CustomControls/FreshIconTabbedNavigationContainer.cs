@@ -60,7 +60,7 @@ namespace CustomerApp.CustomControls
         /// Nothing is resolved here. The entry is resolved only when a "NavigationTriggered"
         /// message carries its Title.
         /// </summary>
-        public virtual void AddPage<T>(string title, string group, string icon = null,
+        public virtual void AddPage<T>(string title, string group = null, string icon = null,
                                        int tabGroupIndex = 0, object data = null) where T : FreshBaseViewModel
 
         {

@@ -22,11 +22,11 @@ namespace CustomerApp.Helpers
         }
 
         /// <summary>
-        /// Great-circle distance in kilometres.
+        /// Great-circle distance in kilometres, or in miles when asked.
         /// </summary>
-        public static double DistanceTo(this Position from, Position to)
+        public static double DistanceTo(this Position from, Position to, bool useMiles = false)
         {
-            return Location.CalculateDistance(from.Latitude, from.Longitude, to.Latitude, to.Longitude, DistanceUnits.Kilometers);
+            return Location.CalculateDistance(from.Latitude, from.Longitude, to.Latitude, to.Longitude, useMiles ? DistanceUnits.Miles : DistanceUnits.Kilometers);
         }
 
         /// <summary>

@@ -11,11 +11,6 @@ namespace CustomerApp.Pages
 
     public partial class DispositionDetailsPage : ContentPage
     {
-        public DispositionDetailsPage()
-        {
-            InitializeComponent();           
-        }
-
         /// <summary>
         /// Every access builds a new template.
         /// </summary>

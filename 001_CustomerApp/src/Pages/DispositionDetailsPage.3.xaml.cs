@@ -8,11 +8,8 @@ using CustomerApp.Views;
 
 namespace CustomerApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DispositionDetailsPage : ContentPage
     {
-        public DispositionDetailsPage() => InitializeComponent();
-
         /// <summary>
         /// Each access builds a new template, and every pin it creates gets its own icon view and
         /// converter lookup.

@@ -1,6 +1,4 @@
-using CustomerApp.Pages.Base;
 using CustomerApp.Services;
-using CustomerApp.PageModels;
 using CustomerApp.Views;
 using AsyncAwaitBestPractices.MVVM;
 
@@ -8,7 +6,6 @@ using AsyncAwaitBestPractices.MVVM;
 #if IOS
 using CustomerApp.iOS.Effects;
 #endif
-using CustomerApp.Common.Services;
 using UXDivers.Grial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -16,13 +13,10 @@ using Xamarin.Forms.PlatformConfiguration;
 
 namespace CustomerApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InterestedPage : ContentPage
     {
-        public InterestedPage()
-        {
-            InitializeComponent();
-        }
+        private Entry interested_First_Name_Entry, interested_Last_Name, interested_Email_Address, interested_Phone_Number;
+        private Button Interested_Submit_Button;
 
         private void InitializeComponent()
         {
@@ -36,7 +30,7 @@ namespace CustomerApp.Pages
             };
             Grid.SetRow(listingStack, 0);
             listingStack.SetBinding(BindableLayout.ItemsSourceProperty, "ListingCollection");
-            BindableLayout.SetItemTemplate(listingStack, new DataTemplate(LoadListingTemplate));
+            BindableLayout.SetItemTemplate(listingStack, CreateListingItemTemplate());
 
             var headerLabel = new Label
             {

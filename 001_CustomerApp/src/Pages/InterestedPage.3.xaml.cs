@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CustomerApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InterestedPage : ContentPage
     {
         private static DataTemplate CreateListingItemTemplate()
@@ -17,7 +16,7 @@ namespace CustomerApp.Pages
             return new DataTemplate(() =>
             {
                 var listingView = new ListingView();
-                listingView.SetValue(Layout.PaddingProperty, new Thickness(6, 3, 6, 3));
+                listingView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(6, 3, 6, 3));
                 // Both banners are hidden on every item this template builds.
                 listingView.SetValue(ListingView.HideInstantAccessBannerProperty, true);
                 listingView.SetValue(ListingView.HideOpenHomeBannerProperty, true);

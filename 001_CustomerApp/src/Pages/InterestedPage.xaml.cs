@@ -1,6 +1,5 @@
 using Concrete.Mobile.Logging.Abstractions;
 using CustomerApp.ViewModels;
-using CustomerApp.ViewModels.ViewModel;
 
 using FreshMvvmExtended;
 

@@ -1,5 +1,4 @@
 using CustomerApp.Common.Interfaces;
-using CustomerApp.ViewModels.BaseViewModels;
 using CustomerApp.Views;
 
 using Concrete.Mobile.Logging.Abstractions;

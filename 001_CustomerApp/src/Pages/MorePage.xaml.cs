@@ -1,4 +1,3 @@
-using CustomerApp.Models;
 using CustomerApp.ViewModels;
 using FreshMvvmExtended;
 using Xamarin.Forms;

@@ -6,10 +6,7 @@ namespace CustomerApp.Pages
     using KellermanSoftware.CompareNetObjects;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using CustomerApp.Common.Model;
     using FormsToolkit;
-    using CustomerApp.Pages.CustomPopup;
-    using CustomerApp.Common.Model.DTO;
 
     /// <summary>
     /// A content page that shows the details of an offer request.

@@ -1,4 +1,3 @@
-using CustomerApp.Common.ViewModels;
 using Concrete.Mobile.Logging.Abstractions;
 using FreshMvvmExtended;
 

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using Concrete.Mobile.Logging.Abstractions;
-using CustomerApp.Common.ViewModels;
-using CustomerApp.Services.Interfaces.Interfaces;
 using FormsToolkit;
 using FreshMvvmExtended;
 using Xamarin.Forms;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using CustomerApp.Common.Api;
-using CustomerApp.Common.Api.Mock;
 using CustomerApp.Common.Helpers;
 using CustomerApp.Common.Models;
 using CustomerApp.Common.Models.Listings;

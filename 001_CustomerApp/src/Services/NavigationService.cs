@@ -1,4 +1,3 @@
-using CustomerApp.Common.Enums;
 using CustomerApp.Common.Helpers;
 using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models;
@@ -18,10 +17,8 @@ using System.Threading.Tasks;
 using Xamarin.Essentials.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
-using NavigationType = CustomerApp.Common.Enums.NavigationType;
 using PlatformType = Concrete.Mobile.Geolocation.Abstractions.PlatformType;
 using Position = Xamarin.Forms.GoogleMaps.Position;
-using RegisteredPopupPage = CustomerApp.Common.Enums.RegisteredPopupPage;
 
 namespace CustomerApp.Services
 {
@@ -67,7 +64,7 @@ namespace CustomerApp.Services
         /// when another navigation is running or when the pop throws; the exception is logged, not
         /// rethrown.
         /// </summary>
-        public async Task<bool> GoBack(bool isModal = false)
+        public async Task<bool> GoBack(bool isModal = false, bool animate = true)
         {
             if (IsNavigating)
                 return false;
@@ -80,9 +77,9 @@ namespace CustomerApp.Services
                 success = await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
                     if (isModal)
-                        await App.FreshTabNavContainer.CurrentPage.Navigation.PopModalAsync();
+                        await App.FreshTabNavContainer.CurrentPage.Navigation.PopModalAsync(animate);
                     else
-                        await App.FreshTabNavContainer.CurrentPage.Navigation.PopAsync();
+                        await App.FreshTabNavContainer.CurrentPage.Navigation.PopAsync(animate);
                     return true;
                 });
             }
@@ -241,7 +238,7 @@ namespace CustomerApp.Services
                     // confirmation page.
                     if (!string.IsNullOrEmpty(uri.Query))
                     {
-                        await _PopupService.DisplayToastNotification(AppResources.MessageVerifyEmailError, type: "error", durationMs: 5000);
+                        await _PopupService.DisplayToastNotification(AppResources.MessageVerifyEmailError, type: "error", duration: 5000);
                         return;
                     }
 
@@ -467,7 +464,7 @@ namespace CustomerApp.Services
         /// <summary>
         /// The onboarding branch always pushes non-modally and ignores isModal and replace.
         /// </summary>
-        private async Task<bool> GoToPage(Type viewModel, object args, bool isModal, bool replace = false)
+        private async Task<bool> GoToPage(Type viewModel, object args, bool isModal = false, bool replace = false)
         {
             var success = false;
             var page = FreshViewModelResolver.ResolveViewModel(viewModel, args);

@@ -1,5 +1,4 @@
 using CustomerApp.Common.Api;
-using CustomerApp.Common.Enums;
 using CustomerApp.Common.Helpers;
 using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models.Enums;

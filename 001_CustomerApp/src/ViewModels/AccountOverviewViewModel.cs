@@ -309,7 +309,7 @@ namespace CustomerApp.ViewModels
             MessagingService.SendMessage("ShowToastMessage", new ShowToastParams
             {
                 Message = AppResources.AccountSettingsPageSignOutConfirmation,
-                ToastBackgroundColor = ToastBackgroundColor.Black
+                ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Black
             });
             // Reloading rebuilds every list in its signed-out form, for example showing only the
             // log in / sign up entry.

@@ -245,7 +245,7 @@ namespace CustomerApp.ViewModels
             MessagingService.SendMessage(MessageKeys.ShowToastMessage, new ShowToastParams
             {
                 Message = AppResources.AccountSettingsPageSignOutConfirmation,
-                ToastBackgroundColor = ToastBackgroundColor.Info
+                ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Info
             });
             return true;
         }

@@ -1,5 +1,4 @@
 using CustomerApp.Common.Models;
-using CustomerApp.Common.Models.Extensions;
 using CustomerApp.CustomControls;
 using MvvmHelpers;
 using System;

@@ -244,8 +244,8 @@ namespace CustomerApp.ViewModels
                     },
                     new ImageCategory
                     {
-                        ImageCategoryEnum = ImageCategoryType.MasterBath,
-                        Images = GetImagesFromDetails(ImageCategoryType.MasterBath),
+                        ImageCategoryEnum = ImageCategoryType.MasterBathroom,
+                        Images = GetImagesFromDetails(ImageCategoryType.MasterBathroom),
                         Name = "Master Bathroom",
                         Order = 3,
                         Description = "A couple pictures of the master bathroom would be helpful"
@@ -268,8 +268,8 @@ namespace CustomerApp.ViewModels
                     },
                     new ImageCategory
                     {
-                        ImageCategoryEnum = ImageCategoryType.InGroundPoolSpa,
-                        Images = GetImagesFromDetails(ImageCategoryType.InGroundPoolSpa),
+                        ImageCategoryEnum = ImageCategoryType.PoolOrSpa,
+                        Images = GetImagesFromDetails(ImageCategoryType.PoolOrSpa),
                         Name = "Pool or Spa",
                         Order = 6,
                         Description = "Lets get a good look at that pool/spa and the pump/filter",
@@ -297,8 +297,8 @@ namespace CustomerApp.ViewModels
                     },
                     new ImageCategory
                     {
-                        ImageCategoryEnum = ImageCategoryType.NeedRepair,
-                        Images = GetImagesFromDetails(ImageCategoryType.NeedRepair),
+                        ImageCategoryEnum = ImageCategoryType.NeedRepairs,
+                        Images = GetImagesFromDetails(ImageCategoryType.NeedRepairs),
                         Name = "Need Repairs",
                         Order = 9,
                         Description = "You mentioned some stuff needs repairs, we wanna see",

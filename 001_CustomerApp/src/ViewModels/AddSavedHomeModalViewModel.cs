@@ -237,7 +237,7 @@ namespace CustomerApp.ViewModels
                     new ShowToastParams
                     {
                         Message = AppResources.SaveHomeSuccessToastMessage,
-                        ToastBackgroundColor = ToastBackgroundColor.Success
+                        ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Success
                     });
 
                 

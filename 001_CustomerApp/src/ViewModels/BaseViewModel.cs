@@ -15,7 +15,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CustomerApp.Common.Models.CustomerProfile;
 using CustomerApp.Common.Models.Listings;
-using CustomerApp.CustomControls.FreshPopupNavigation;
+using static CustomerApp.CustomControls.FreshPopupNavigation;
 using CustomerApp.Helpers.Fonts;
 using CustomerApp.Pages;
 using CustomerApp.Views;
@@ -424,7 +424,7 @@ namespace CustomerApp.ViewModels
         /// Sets a busy flag and updates IsBusy based on the number of set busy flags
         /// </summary>
         /// <param name="isBusy">is busy</param>
-        public void SetBusyFlag(bool isBusy, string message = null)
+        public void SetBusyFlag(bool isBusy = true, string message = null)
         {
             lock (BusyLock)
             {

@@ -168,7 +168,7 @@ namespace CustomerApp.ViewModels
             MessagingService.SendMessage(MessengerMessageType.ShowToastMessage, new ShowToastParams()
             {
                 Message = $"A new code was sent to {PhoneNumber}.",
-                ToastBackgroundColor = ToastBackgroundColor.NeutralColor
+                ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.NeutralColor
             });
         }
 
@@ -205,7 +205,7 @@ namespace CustomerApp.ViewModels
                     {
                         // The sign-up flow continues to email confirmation, and this page is left
                         // off the back stack.
-                        await _NavigationService.GoToPage<ConfirmEmailViewModel>(IsSignup, storeOnBackstack: false);
+                        await _NavigationService.ReplacePage<ConfirmEmailViewModel>(IsSignup);
                     }
                     else
                     {

@@ -4,14 +4,13 @@ using CustomerApp.Common.Helpers;
 using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models;
 using CustomerApp.Common.Models.Enums;
-using CustomerApp.Common.Models.Filters;
 using CustomerApp.Common.Models.InstantAccess;
 using CustomerApp.Common.Models.Listings;
 using CustomerApp.Common.Models.Requests;
-using CustomerApp.Extensions;
 using CustomerApp.Helpers;
 using CustomerApp.Resx;
 using CustomerApp.Services;
+using MvvmHelpers;
 using Plugin.DeviceOrientation.Abstractions;
 using Refit;
 using System;
@@ -643,7 +642,7 @@ namespace CustomerApp.ViewModels
                 else
                 {
                     MessagingService.SendMessage("ShowToastMessage",
-                                                            new ShowToastParams { Message = AppResources.SaveHomeFailureMessage, ToastBackgroundColor = ToastBackgroundColor.Negative });
+                                                            new ShowToastParams { Message = AppResources.SaveHomeFailureMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Negative });
                 }
             }
             else
@@ -657,13 +656,13 @@ namespace CustomerApp.ViewModels
 
                 if (!IsFavorite)
                 {
-                    MessagingService.SendMessage("ShowToastMessage", new ShowToastParams { Message = AppResources.RemoveSavedHomeSuccessToastMessage, ToastBackgroundColor = ToastBackgroundColor.Positive });
+                    MessagingService.SendMessage("ShowToastMessage", new ShowToastParams { Message = AppResources.RemoveSavedHomeSuccessToastMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Positive });
                 }
 
                 else
                 {
                     MessagingService.SendMessage("ShowToastMessage",
-                                                            new ShowToastParams { Message = AppResources.UnsaveHomeFailureMessage, ToastBackgroundColor = ToastBackgroundColor.Negative });
+                                                            new ShowToastParams { Message = AppResources.UnsaveHomeFailureMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Negative });
                 }
             }
         }

@@ -14,6 +14,7 @@ using CustomerApp.Common.Models.CustomerProfile;
 using CustomerApp.CustomControls;
 using CustomerApp.Helpers;
 using CustomerApp.Resx;
+using KellermanSoftware.CompareNetObjects;
 using MvvmHelpers;
 using UXDivers.Grial;
 using Xamarin.Forms;
@@ -1276,6 +1277,17 @@ namespace CustomerApp.ViewModels
             // Clears any name left from an earlier save, so the modal opens empty.
             SavedSearchName = string.Empty;
             ShouldShowSaveSearchModal = true;
+        }
+
+        /// <summary>
+        /// True when the filters differ from the defaults in more than the map area.
+        /// </summary>
+        bool HaveFiltersBeenModifiedForSaving()
+        {
+            var comparer = new CompareLogic();
+            comparer.Config.MembersToIgnore.Add(nameof(ListingsFilters.Boundary));
+            comparer.Config.MembersToIgnore.Add(nameof(ListingsFilters.ClusterResults));
+            return !comparer.Compare(new ListingsFilters().GetDefaultListingsFilters(), CurrentFilters).AreEqual;
         }
 
         void CloseSaveSearchModal()

@@ -190,7 +190,7 @@ namespace CustomerApp.ViewModels
 					else
 					{
 						MessagingService.SendMessage("ShowToastMessage",
-							new ShowToastParams { Message = AppResources.SaveHomeFailureMessage, ToastBackgroundColor = ToastBackgroundColor.Red });
+							new ShowToastParams { Message = AppResources.SaveHomeFailureMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Red });
 					}
 				}
 				else
@@ -202,12 +202,12 @@ namespace CustomerApp.ViewModels
 					if (!IsFavorite)
 					{
 						MessagingService.SendMessage("ShowToastMessage",
-							new ShowToastParams { Message = AppResources.RemoveSavedHomeSuccessToastMessage, ToastBackgroundColor = ToastBackgroundColor.Black });
+							new ShowToastParams { Message = AppResources.RemoveSavedHomeSuccessToastMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Black });
 					}
 					else
 					{
 						MessagingService.SendMessage("ShowToastMessage",
-							new ShowToastParams { Message = AppResources.UnsaveHomeFailureMessage, ToastBackgroundColor = ToastBackgroundColor.Red });
+							new ShowToastParams { Message = AppResources.UnsaveHomeFailureMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Red });
 					}
 				}
 			}

@@ -406,13 +406,13 @@ namespace CustomerApp.ViewModels
                 }
                 else
                 {
-                    await HandleUnexpectedApiError(displayToastMessage: true);
+                    await HandleUnexpectedApiError(showDialog: true);
                 }
             }
             catch (Exception ex)
             {
                 _Logger.Error("Error fetching next page of recent listings", ex);
-                await HandleUnexpectedApiError(displayToastMessage: true);
+                await HandleUnexpectedApiError(showDialog: true);
             }
             finally
             {
@@ -586,7 +586,7 @@ namespace CustomerApp.ViewModels
                 return;
 
             var savedFilters = GetListingFiltersForNearby();
-            ClosestProximalProperty = await _ListingsSearchRequestRepository.GetNearestListingSummary(savedFilters);
+            ClosestProximalProperty = await _ListingsSearchRequestRepository.GetNearestListingSummary(savedFilters, System.Threading.CancellationToken.None);
         }
         
         private async Task CheckForActiveOfferRequestsAsync()

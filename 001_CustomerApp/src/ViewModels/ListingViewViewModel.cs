@@ -13,13 +13,11 @@ namespace CustomerApp.ViewModels
     using AsyncAwaitBestPractices.MVVM;
     using CustomerApp.Common.Extensions;
     using CustomerApp.Common.Helpers;
-    using CustomerApp.Common.Helpers.Constants;
     using CustomerApp.Common.Helpers.Predicates;
     using CustomerApp.Common.Interfaces;
     using CustomerApp.Common.Models;
     using CustomerApp.Common.Models.Enums;
     using CustomerApp.Common.Models.Listings;
-    using CustomerApp.Common.Service.HomeAlerts;
     using CustomerApp.Resx;
     using MvvmHelpers;
 
@@ -715,7 +713,7 @@ namespace CustomerApp.ViewModels
                 {
                     MessagingService.SendMessage(
                         "ShowToastMessage", 
-                        new ShowToastParams { Message = AppResources.SaveHomeFailureMessage, ToastBackgroundColor = ToastBackgroundColor.Red });
+                        new ShowToastParams { Message = AppResources.SaveHomeFailureMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Red });
                 }
             }
             else
@@ -729,7 +727,7 @@ namespace CustomerApp.ViewModels
                 {
                     MessagingService.SendMessage(
                         "ShowToastMessage", 
-                        new ShowToastParams { Message = AppResources.RemoveSavedHomeSuccessToastMessage, ToastBackgroundColor = ToastBackgroundColor.Green });
+                        new ShowToastParams { Message = AppResources.RemoveSavedHomeSuccessToastMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Green });
 
                     _Logger.Log("SavedHome_Remove_Selected", new Dictionary<string, string> { {"listingId", _listingSummary.Id.ToString() }});
                 }
@@ -737,7 +735,7 @@ namespace CustomerApp.ViewModels
                 {
                     MessagingService.SendMessage(
                         "ShowToastMessage", 
-                        new ShowToastParams { Message = AppResources.UnsaveHomeFailureMessage, ToastBackgroundColor = ToastBackgroundColor.Red });
+                        new ShowToastParams { Message = AppResources.UnsaveHomeFailureMessage, ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Red });
                 }
             }
         }

@@ -261,7 +261,7 @@ namespace CustomerApp.ViewModels
                         new ShowToastParams
                         {
                             Message = "Login successful",
-                            ToastBackgroundColor = ToastBackgroundColor.Success
+                            ToastBackgroundColor = Common.Models.Enums.ToastBackgroundColor.Success
                         });
                     // The modal is closed before the follow-ups run, so any popup opened by the
                     // favorite handling is not closed along with it.

@@ -241,10 +241,10 @@ namespace CustomerApp.ViewModels
             // underscores. For example, "Front View" gives "frontview____". The file is always
             // sent as JPEG, with 3 retries and a 10,000 ms timeout.
             var imageRequest = new UploadImageBlobRequest(
-                blobName: $"{CurrentImageCategory.Name.Replace(" ", "").ToLower()}____",
+                prefix: $"{CurrentImageCategory.Name.Replace(" ", "").ToLower()}____",
                 extension: extension,
-                numberOfRetries: 3,
-                timeoutMS: 10000)
+                maxAttempts: 3,
+                retryWaitMs: 10000)
             {
                 AquisitionId = AcquisitionId,
                 EntityId = AddPhotosVM.RequestDetails.Request.Key,

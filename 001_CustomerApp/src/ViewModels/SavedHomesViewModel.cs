@@ -16,10 +16,6 @@ namespace CustomerApp.ViewModels {
     using CustomerApp.Common.Models;
     using CustomerApp.Common.Models.Enums;
     using CustomerApp.Common.Models.Listings;
-    using CustomerApp.Common.Services.Listings.Search;
-    using CustomerApp.Constants;
-    using CustomerApp.Helpers.SelectedItemEventArgConverter;
-    using CustomerApp.HelperServices.Dispositions;
     using CustomerApp.Resx;
     using CustomerApp.Services;
     using FormsToolkit;

@@ -19,7 +19,6 @@ using CustomerApp.Common.Models.Enums;
 using CustomerApp.Common.Models.Listings;
 using CustomerApp.Common.Places;
 using CustomerApp.Helpers;
-using CustomerApp.Widgets;
 using FormsToolkit;
 using MvvmHelpers;
 using Plugin.Geolocator.Abstractions;
@@ -1219,7 +1218,7 @@ namespace CustomerApp.ViewModels
                 _isMapUpdateProcessing = true;
                 IsMapUpdating = true;
                 UpdateStatus = "Searching...";
-                var didGetListings = await Task.Run(async () => await _ListingsSearchRequestRepository.GetListings(filters));
+                var didGetListings = await Task.Run(async () => await _ListingsSearchRequestRepository.GetListings(filters, CancellationToken.None));
                 if (didGetListings)
                 {
                     Listings = _ListingsSearchRequestRepository.Listings;
@@ -1229,7 +1228,7 @@ namespace CustomerApp.ViewModels
                 }
                 else
                 {
-                    await HandleUnexpectedApiError(showMessage: true);
+                    await HandleUnexpectedApiError(showDialog: true);
                 }
             }
             catch (Exception ex)
@@ -1365,7 +1364,7 @@ namespace CustomerApp.ViewModels
         private void HandleSavedSearchSelection(ListingsFilters listingsFilters)
         {
             _Logger.Log("SavedSearch_LoadingInListings");
-            _FilterRepository.SetFilters(listingsFilters, cascade: true);
+            _FilterRepository.SetFilters(listingsFilters, broadcastChanges: true);
             CenterRegion = MapSpan.FromBounds(listingsFilters.Boundary.ToBounds());
         }
 

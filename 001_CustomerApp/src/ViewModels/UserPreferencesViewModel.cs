@@ -1,6 +1,5 @@
 using System.Linq;
 using CustomerApp.Common.Interfaces;
-using CustomerApp.Common.Models.ProspectClientModels;
 using CustomerApp.Resx;
 
 namespace CustomerApp.ViewModels

@@ -7,6 +7,8 @@ using SvgCachedImage = FFImageLoading.Svg.Forms.SvgCachedImage;
 namespace CustomerApp.Views {
     public partial class ListingView : ContentView {
 
+        private ListingView listingView;
+
         private void InitializeComponent() {
             var nameScope = NameScope.GetNameScope(this) ?? new NameScope();
             NameScope.SetNameScope(this, nameScope);

@@ -1,5 +1,4 @@
 using CustomerApp.Common.Constants;
-using CustomerApp.Utilities;
 using CustomerApp.ViewModels;
 using CustomerApp.Views;
 using System;

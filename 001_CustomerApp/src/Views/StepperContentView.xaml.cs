@@ -169,7 +169,7 @@ namespace CustomerApp.Views
         /// </summary>
         static void QuantityChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((bindable as StepperContentView).QtyValue.Text = Convert.ToString(newValue));
+            (bindable as StepperContentView).QtyValue.Text = Convert.ToString(newValue);
         }
 
         static void MaxValueChanged(BindableObject bindable, object oldValue, object newValue)

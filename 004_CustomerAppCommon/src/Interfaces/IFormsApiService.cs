@@ -8,9 +8,9 @@ namespace CustomerApp.Common.Interfaces
     public interface IFormsApiService
     {
         /// <summary>
-        /// Check ResponseCode before trusting submitResult; no cancellation token is accepted.
+        /// Check responseCode before trusting message; no cancellation token is accepted.
         /// </summary>
-        Task<(ResponseCode response, string submitResult)> SubmitForm(
+        Task<(ResponseCode responseCode, string message)> SubmitForm(
             SubmitFormRequest request);
     }
 }

@@ -7,7 +7,7 @@ namespace CustomerApp.Common.Interfaces
 {
     public interface INavigationService
     {
-        Task<bool> GoBack(bool isModal = false);
+        Task<bool> GoBack(bool isModal = false, bool animate = true);
 
         Task<bool> GoToPage<T>(object args = null, bool isModal = false);
 

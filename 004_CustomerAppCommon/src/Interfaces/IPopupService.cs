@@ -83,6 +83,6 @@ namespace CustomerApp.Common.Interfaces
         /// <param name="data">Data to bind to view model.</param>
         /// <typeparam name="PP">Popup View Type</typeparam>
         /// <typeparam name="VM">View Model Type</typeparam>
-        Task ShowPopupModalAsync<PP, VM>(object data) where PP : PopupPage where VM : FreshBaseViewModel;
+        Task ShowPopupModalAsync<PP, VM>(object data = null) where PP : PopupPage where VM : FreshBaseViewModel;
     }
 }

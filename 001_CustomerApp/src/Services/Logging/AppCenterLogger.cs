@@ -72,7 +72,7 @@ namespace CustomerApp.Services.Logging
 
         public void Report(Exception ex, IDictionary<string, string> properties = null)
         {
-            var flattenedExceptionAndStackTrace = ex.Flatten("--- exception ---", removeLineBreaks: true);
+            var flattenedExceptionAndStackTrace = ex.Flatten("--- exception ---", includeStackTrace: true);
 
             // A null dictionary is replaced so the flattened exception can always be attached.
             if (properties == null)

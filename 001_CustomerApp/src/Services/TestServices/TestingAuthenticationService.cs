@@ -6,6 +6,7 @@ using FormsToolkit;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using Xamarin.Essentials.Interfaces;
+using IPreferences = CustomerApp.Common.Helpers.IPreferences;
 
 namespace CustomerApp.Services.TestServices
 {

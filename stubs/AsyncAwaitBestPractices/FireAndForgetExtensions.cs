@@ -7,13 +7,13 @@ namespace AsyncAwaitBestPractices
     /// <summary>
     /// Runs a task without awaiting it, so that a failure is still reported.
     /// </summary>
-    public static class SafeFireAndForgetExtensions
+    public static class FireAndForgetExtensions
     {
         /// <summary>
         /// Lets <paramref name="task"/> run on; if it fails, the exception goes to
         /// <paramref name="onException"/>, or to standard error when none is given.
         /// </summary>
-        public static async void SafeFireAndForget(this Task task, Action<Exception> onException = null)
+        public static async void FireAndForget(this Task task, Action<Exception> onException = null)
         {
             try
             {

@@ -1,0 +1,6 @@
+namespace CustomerApp.ViewModels
+{
+    public class OnboardingViewModel : BaseViewModel
+    {
+    }
+}
