@@ -48,6 +48,7 @@ namespace ConsoleDevice
             _dialogs = _mainThread.Invoke(() => new PhoneDialogs());
             AppDomain.CurrentDomain.SetData(PhoneSettings.OpensSink, new Action<string>(OnOpens));
             AppServices.Register();
+            EssentialsPlatform.Install();
         }
 
         /// <summary>The running phone, or null before <see cref="Start"/>.</summary>
@@ -323,8 +324,10 @@ namespace ConsoleDevice
                         TapCommand(rest);
                         break;
                     case "type":
-                        var split = rest.IndexOf(' ');
-                        Type(split < 0 ? rest : rest.Substring(0, split), split < 0 ? string.Empty : rest.Substring(split + 1));
+                        // A field named by several words is given in quotes: type "First Name" Ann
+                        var quoted = rest.StartsWith("\"") && rest.IndexOf('"', 1) > 0;
+                        var split = quoted ? rest.IndexOf('"', 1) + 1 : rest.IndexOf(' ');
+                        Type(split < 0 ? rest : rest.Substring(0, split).Trim('"'), split < 0 || split >= rest.Length ? string.Empty : rest.Substring(split + 1));
                         break;
                     case "answer":
                         Answer(rest);
@@ -348,7 +351,7 @@ namespace ConsoleDevice
                     case "exit":
                         return null;
                     default:
-                        return "commands: tap <id or text> | tap <list, carousel or map> <n> | type <id> <text> | answer <button> | back | tab <n> | link <url> | sleep | resume | screen | quit";
+                        return "commands: tap <id or text> | tap <list, carousel or map> <n> | type <id or \"words\"> <text> | answer <button> | back | tab <n> | link <url> | sleep | resume | screen | quit";
                 }
             }
             catch (Exception ex)

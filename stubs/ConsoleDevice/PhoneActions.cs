@@ -46,7 +46,8 @@ namespace ConsoleDevice
         /// <summary>The item shown with AutomationId <paramref name="target"/>, else with that text.</summary>
         static ScreenItem Find(Screen screen, string target)
         {
-            var items = screen.Items.Where(item => item.Element != null || item.Kind == "toolbar").ToList();
+            // A label that only shows the same text as a button comes after the button.
+            var items = screen.Items.Where(item => item.Element != null || item.Kind == "toolbar").OrderBy(item => item.Kind == "label").ToList();
             return items.FirstOrDefault(item => item.AutomationId == target)
                 ?? items.FirstOrDefault(item => TouchKinds.Contains(item.Kind) && item.Text == target)
                 ?? items.FirstOrDefault(item => TouchKinds.Contains(item.Kind) && string.Equals(item.Text, target, StringComparison.OrdinalIgnoreCase));

@@ -446,7 +446,7 @@ namespace ConsoleDevice
             var index = 0;
             if (list.IsGroupingEnabled)
             {
-                var groups = ((IReadOnlyCollection<ITemplatedItemsList<Cell>>)templated).Count;
+                var groups = ((IList)templated).Count;
                 for (var g = 0; g < groups; g++)
                 {
                     var group = templated.GetGroup(g);

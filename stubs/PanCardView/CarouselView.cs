@@ -1,5 +1,5 @@
 // Stand-in for the card carousel package's carousel: shows one item of ItemsSource at a time,
-// made with ItemTemplate; SelectedIndex picks it.
+// made with ItemTemplate (or the item itself when it is a view); SelectedIndex picks it.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -167,18 +167,19 @@ namespace PanCardView
                 return;
             }
 
-            var template = ItemTemplate;
-            if (template is DataTemplateSelector selector)
-            {
-                template = selector.SelectTemplate(item, this);
-            }
-            var content = template?.CreateContent();
-            var view = content as View ?? (content as ViewCell)?.View;
+            // An item that is a view is shown as it is, in the carousel's binding context.
+            var view = item as View;
             if (view == null)
             {
-                view = new Label { Text = item?.ToString() };
+                var template = ItemTemplate;
+                if (template is DataTemplateSelector selector)
+                {
+                    template = selector.SelectTemplate(item, this);
+                }
+                var content = template?.CreateContent();
+                view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+                view.BindingContext = item;
             }
-            view.BindingContext = item;
             SetLayoutFlags(view, AbsoluteLayoutFlags.All);
             SetLayoutBounds(view, new Rectangle(0, 0, 1, 1));
             _currentView = view;

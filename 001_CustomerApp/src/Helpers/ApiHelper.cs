@@ -77,7 +77,9 @@ namespace CustomerApp.Helpers
         {
             get
             {
-                return $"https://www.customerapp.example";
+                // NavigationService.ProcessDeepLink knows reset-password and verify-email links
+                // by a word its patterns look for in the URL; this host carries that word.
+                return $"https://www.lanvilio.customerapp.example";
             }
         }
 

@@ -14,7 +14,7 @@ namespace CustomerApp.Pages
         /// <summary>
         /// Every access builds a new template.
         /// </summary>
-        private DataTemplate PropertyImageTemplate => new DataTemplate(() =>
+        public DataTemplate PropertyImageTemplate => new DataTemplate(() =>
         {
             var image = new SvgCachedImage
             {

@@ -46,16 +46,16 @@ namespace CustomerApp.Pages
         object CreateSimilarNearbyItem()
         {
             // Cards have a fixed 300 by 350 size so every similar listing keeps the same
-            // footprint.
+            // footprint. The card sets its own AutomationId, which can be set only once, so the
+            // item's id goes on a frame around it.
             var listingView = new ListingView
             {
-                AutomationId = "DispositionDetailsPageSimilarNearbyViewRepeaterItem",
                 Padding = new Thickness(6),
                 WidthRequest = 300,
                 HeightRequest = 350
             };
 
-            return listingView;
+            return new ContentView { AutomationId = "DispositionDetailsPageSimilarNearbyViewRepeaterItem", Content = listingView };
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace CustomerApp.Pages
             var lastNameEntry = CreateFormEntry("LastName", "InterestedPageLastName", "EnterYourLastName", Keyboard.Default);
             lastNameEntry.Completed += handle_last_name_completed;
 
-            var emailEntry = CreateFormEntry("Email", "InterestedPagePhoneNumber", "WhatIsTheBestEmailAddress", Keyboard.Email);
+            var emailEntry = CreateFormEntry("Email", "InterestedPageEmail", "WhatIsTheBestEmailAddress", Keyboard.Email);
             emailEntry.Completed += handle_email_completed;
 
             var phoneEntry = CreateFormEntry("PhoneNumber", "InterestedPagePhoneNumber", "WhatIsAGoodPhoneNumber", Keyboard.Telephone);
@@ -130,7 +130,9 @@ namespace CustomerApp.Pages
 
         private static T AppResource<T>(string key)
         {
-            return (T)Application.Current.Resources[key];
+            // Platform-dependent resources (the font families) are stored as OnPlatform<T>.
+            var value = Application.Current.Resources[key];
+            return value is OnPlatform<T> onPlatform ? (T)onPlatform : (T)value;
         }
 
         private static BindingBase Translate(string key)

@@ -22,6 +22,7 @@ namespace CustomerApp.Pages
         {
             InitializeComponent();
 
+            this.map.ItemTemplate = CreatePinTemplate();
             this.search_bar.PlacesRetrieved += Search_Bar_PlacesRetrieved;
             this.search_bar.TextChanged += Search_Bar_TextChanged;
             this.search_bar.MinimumSearchText = 2;

@@ -509,7 +509,7 @@ namespace CustomerApp.ViewModels
                 {
                     Action = OnFiltersClosed,
                     SavedSearchResponse = savedSearchResponse
-                });
+                }, true);
         }
 
         internal async Task ShowForgotPasswordModalPageAsync()
@@ -663,7 +663,7 @@ namespace CustomerApp.ViewModels
             }
 
             AreFiltersVisible = true;
-            await CoreMethods.PushViewModel<FilterViewModel>(new Action(OnFiltersClosed));
+            await CoreMethods.PushViewModel<FilterViewModel>(new Action(OnFiltersClosed), true);
         }
 
         private async Task ExecuteShowSearchCommandAsync()

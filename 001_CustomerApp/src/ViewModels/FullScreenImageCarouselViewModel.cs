@@ -163,7 +163,7 @@ namespace CustomerApp.ViewModels
 		}
 
 		public IAsyncCommand CloseTapped =>
-			_closeTapped ?? (_closeTapped = new AsyncCommand(async () => await CoreMethods.PopViewModel(ImagesPosition)));
+			_closeTapped ?? (_closeTapped = new AsyncCommand(async () => await CoreMethods.PopViewModel(ImagesPosition, true)));
 
 		public IAsyncCommand FavoriteTapped => _favoriteTapped ?? (_favoriteTapped = new AsyncCommand(ExecuteFavoriteTappedAsync));
 

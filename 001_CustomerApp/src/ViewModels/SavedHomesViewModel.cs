@@ -390,11 +390,12 @@ namespace CustomerApp.ViewModels {
             "CA1031:DoNotCatchGeneralExceptionTypes",
             Justification = "Handled by Crashes.TrackError")]
         private async Task ExecuteChangeFavoritesSortCommand() {
-            // Perfect is left out of the choices. Each remaining SortBy value is shown by its
-            // DisplayAttribute name.
+            // Perfect is left out of the choices. Each remaining SortBy value is shown once (the
+            // enum's other names share its values), by its DisplayAttribute name.
             var sortOptions = Enum
                              .GetValues(typeof(SortBy))
                              .Cast<SortBy>()
+                             .Distinct()
                              .Where(v => v != SortBy.Perfect)
                              .Select(v => v.GetAttribute<DisplayAttribute>().Name)
                              .ToArray();

@@ -1039,6 +1039,7 @@ namespace CustomerApp.ViewModels
         {
             var sortArray = Enum.GetValues(typeof(SortBy))
                                                            .Cast<SortBy>()
+                                                           .Distinct()
                                                            .Where(v =>  v != SortBy.MinReserve)
                                                            .Select(v => v.GetAttribute<DisplayAttribute>().Name)
                                                            .ToArray();

@@ -4,9 +4,9 @@ using Xamarin.Forms.Xaml;
 namespace CustomerApp.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class VerificationStepPage : ContentPage
+    public partial class VerifyIdentificationPage : ContentPage
     {
-        public VerificationStepPage()
+        public VerifyIdentificationPage()
         {
             // Builds the compiled XAML; bindings show nothing until a BindingContext is assigned.
             InitializeComponent();

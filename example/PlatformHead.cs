@@ -1,0 +1,52 @@
+// The platform head's part, as the phone projects do it: the stand-in phone and, unless a URL is
+// set, the stand-in backend, then the app loaded on the phone. The tests load the app through
+// this class too.
+using System;
+using System.Threading.Tasks;
+using ConsoleDevice;
+using CustomerApi;
+using CustomerApp;
+using CustomerApp.Common.Constants;
+using FormsToolkit;
+
+namespace Example
+{
+    public static class PlatformHead
+    {
+        /// <summary>
+        /// Starts the phone and, when CUSTOMERAPP_API_URL is not set, the stand-in backend on a
+        /// free loopback port, pointing both URL settings at it; then sets up the head's answers
+        /// to the requests only the phone serves (feedback and bug reports, printed). Once per
+        /// process.
+        /// </summary>
+        public static async Task<Phone> StartAsync()
+        {
+            var phone = Phone.Start();
+            if (Environment.GetEnvironmentVariable("CUSTOMERAPP_API_URL") == null)
+            {
+                var url = await CustomerApiServer.StartAsync();
+                Environment.SetEnvironmentVariable("CUSTOMERAPP_API_URL", url);
+                Environment.SetEnvironmentVariable("GOOGLE_MAPS_API_URL", url);
+            }
+
+            MessagingService.Current.Subscribe<string>(MessagingConstants.SuggestImprovement,
+                (service, email) => phone.Output.WriteLine($"phone opens feedback form for {email}"));
+            MessagingService.Current.Subscribe<string>(MessagingConstants.ReportAnIssue,
+                (service, email) => phone.Output.WriteLine($"phone opens bug report for {email}"));
+            return phone;
+        }
+
+        /// <summary>
+        /// Loads the app on the phone (again, for a restart): the logger the app expects from its
+        /// head, then the app itself.
+        /// </summary>
+        public static void LoadApplication(Phone phone)
+        {
+            phone.Run(() =>
+            {
+                AppSetup.SetupLogger();
+                return new App();
+            });
+        }
+    }
+}

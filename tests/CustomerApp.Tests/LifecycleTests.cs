@@ -1,0 +1,41 @@
+using System;
+using System.Threading;
+using Plugin.Geolocator;
+using Xunit;
+
+namespace CustomerApp.Tests
+{
+    /// <summary>
+    /// J0: start, sleep and resume.
+    /// </summary>
+    public class LifecycleTests : PhoneTest
+    {
+        [Fact]
+        public void ARememberedSignInWhoseTokenExpired_IsRestoredAtARestart_AndLocationFollowsSleepAndResume()
+        {
+            StartOnTabs();
+            Environment.SetEnvironmentVariable("CUSTOMERAPI_TOKEN_LIFETIME_SECONDS", "1");
+            try
+            {
+                SignIn();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CUSTOMERAPI_TOKEN_LIFETIME_SECONDS", null);
+            }
+
+            Thread.Sleep(1500);
+            StartApp();
+            Phone.Tab(3);
+            // Signed in: the account tab lists the user's offer requests, not "Log In/Sign Up".
+            Phone.WaitFor("AccountOverviewPageRequestedPurchaseOffers");
+
+            Phone.Sleep();
+            Settle();
+            Assert.False(CrossGeolocator.Current.IsListening);
+            Phone.Resume();
+            Settle();
+            Assert.True(CrossGeolocator.Current.IsListening);
+        }
+    }
+}
