@@ -15,9 +15,7 @@ namespace Example
     {
         /// <summary>
         /// Starts the phone and, when CUSTOMERAPP_API_URL is not set, the stand-in backend on a
-        /// free loopback port, pointing both URL settings at it; then sets up the head's answers
-        /// to the requests only the phone serves (feedback and bug reports, printed). Once per
-        /// process.
+        /// free loopback port, pointing both URL settings at it.
         /// </summary>
         public static async Task<Phone> StartAsync()
         {
@@ -29,23 +27,25 @@ namespace Example
                 Environment.SetEnvironmentVariable("GOOGLE_MAPS_API_URL", url);
             }
 
-            MessagingService.Current.Subscribe<string>(MessagingConstants.SuggestImprovement,
-                (service, email) => phone.Output.WriteLine($"phone opens feedback form for {email}"));
-            MessagingService.Current.Subscribe<string>(MessagingConstants.ReportAnIssue,
-                (service, email) => phone.Output.WriteLine($"phone opens bug report for {email}"));
             return phone;
         }
 
         /// <summary>
-        /// Loads the app on the phone (again, for a restart): the logger the app expects from its
-        /// head, then the app itself.
+        /// Loads the app on the phone: the logger the app expects from its head, the app itself,
+        /// and the head's answers to the requests only the phone serves (feedback and bug
+        /// reports, printed).
         /// </summary>
         public static void LoadApplication(Phone phone)
         {
             phone.Run(() =>
             {
                 AppSetup.SetupLogger();
-                return new App();
+                var app = new App();
+                MessagingService.Current.Subscribe<string>(MessagingConstants.SuggestImprovement,
+                    (service, email) => phone.Output.WriteLine($"phone opens feedback form for {email}"));
+                MessagingService.Current.Subscribe<string>(MessagingConstants.ReportAnIssue,
+                    (service, email) => phone.Output.WriteLine($"phone opens bug report for {email}"));
+                return app;
             });
         }
     }

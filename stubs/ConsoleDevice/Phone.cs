@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -107,8 +108,9 @@ namespace ConsoleDevice
 
         /// <summary>
         /// Loads an application, as a platform head does: closes what a previous app left open
-        /// (alerts, popups, timers), makes the app on the main thread, shows its main page, then
-        /// sends it OnStart. Returns once the app is made; OnStart runs next on the main thread.
+        /// (alerts, popups, timers), sets the phone's locale (CONSOLEDEVICE_CULTURE), makes the app
+        /// on the main thread, shows its main page, then sends it OnStart. Returns once the app is
+        /// made; OnStart runs next on the main thread.
         /// </summary>
         public void Run(Func<Application> createApplication)
         {
@@ -134,6 +136,10 @@ namespace ConsoleDevice
 
                 _mainThread.ClearTimers();
                 _appeared = new List<Page>();
+                // The phone's locale, for the main thread and every other thread the app uses.
+                var culture = PhoneSettings.Culture;
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
+                CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
                 application = createApplication();
                 Application.Current = application;
             });

@@ -55,7 +55,8 @@ namespace ConsoleDevice
 
         static void TapElement(ScreenReader reader, Element element, string target)
         {
-            if (element is VisualElement visual && !visual.IsEnabled)
+            // A disabled label takes no touch: it goes on to the gesture of the view holding it.
+            if (element is VisualElement visual && !visual.IsEnabled && !(element is Label))
             {
                 throw new InvalidOperationException($"\"{target}\" is disabled.");
             }

@@ -25,6 +25,12 @@ namespace ConsoleDevice
         /// <summary>Image file that the camera and the photo album hand back.</summary>
         public const string ImageVariable = "CONSOLEDEVICE_IMAGE";
 
+        /// <summary>"none": the phone has no browser, so opening a web page fails.</summary>
+        public const string BrowserVariable = "CONSOLEDEVICE_BROWSER";
+
+        /// <summary>The phone's locale, a culture name such as "en-US".</summary>
+        public const string CultureVariable = "CONSOLEDEVICE_CULTURE";
+
         /// <summary>Start of each line the phone prints when it opens another app.</summary>
         public const string OpensPrefix = "phone opens ";
 
@@ -58,6 +64,11 @@ namespace ConsoleDevice
                 return folder;
             }
         }
+
+        public static bool HasBrowser => Environment.GetEnvironmentVariable(BrowserVariable) != "none";
+
+        /// <summary>The phone's locale: CONSOLEDEVICE_CULTURE, else "en-US".</summary>
+        public static CultureInfo Culture => CultureInfo.GetCultureInfo(Environment.GetEnvironmentVariable(CultureVariable) ?? "en-US");
 
         public static double Latitude => ReadDouble(LatitudeVariable, DefaultLatitude);
 

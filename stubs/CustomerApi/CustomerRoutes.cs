@@ -136,6 +136,7 @@ namespace CustomerApi
                 firstName = owner?.FirstName,
                 lastName = owner?.LastName,
                 price = r.Price,
+                offerId = r.Price == null ? (int?)null : BitConverter.ToInt32(Guid.Parse(r.Key).ToByteArray(), 0) & 0x7fffffff,
                 market = r.Market,
                 expirationDateTime = expiration,
                 localExpirationDateTime = expiration,

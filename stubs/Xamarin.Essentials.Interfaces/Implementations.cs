@@ -103,6 +103,11 @@ namespace Xamarin.Essentials.Implementation
                 throw new ArgumentNullException(nameof(uri));
             }
 
+            if (!PhoneSettings.HasBrowser)
+            {
+                throw new InvalidOperationException("The phone has no browser to open " + uri.AbsoluteUri);
+            }
+
             PhoneSettings.Opens(launchMode == BrowserLaunchMode.External ? "external browser" : "browser", uri.AbsoluteUri);
             return Task.CompletedTask;
         }

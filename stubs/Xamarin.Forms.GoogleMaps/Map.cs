@@ -130,9 +130,9 @@ namespace Xamarin.Forms.GoogleMaps
         }
 
         /// <summary>
-        /// Moves the camera to show <paramref name="mapSpan"/>. The move completes at once, so
-        /// <see cref="Region"/> and <see cref="VisibleRegion"/> change and <see cref="CameraIdled"/>
-        /// is raised before this returns.
+        /// Moves the camera to show <paramref name="mapSpan"/>. As on a phone, the camera comes to
+        /// rest after this returns: <see cref="Region"/> and <see cref="VisibleRegion"/> change and
+        /// <see cref="CameraIdled"/> is raised from the main thread's queue.
         /// </summary>
         public void MoveToRegion(MapSpan mapSpan, bool animate = true)
         {
@@ -140,7 +140,7 @@ namespace Xamarin.Forms.GoogleMaps
             {
                 throw new ArgumentNullException(nameof(mapSpan));
             }
-            SendCameraIdled(mapSpan);
+            Device.BeginInvokeOnMainThread(() => SendCameraIdled(mapSpan));
         }
 
         /// <summary>

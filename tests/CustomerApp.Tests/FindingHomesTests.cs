@@ -1,7 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using ConsoleDevice;
 using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models;
+using CustomerApp.Common.Models.CustomerProfile;
 using FreshMvvmExtended;
 using Xamarin.Forms.GoogleMaps;
 using Xunit;
@@ -18,13 +23,14 @@ namespace CustomerApp.Tests
         public void J3_TheMapAreaDrivesTheSearch_PinsListSortAndCardsOpenTheHome()
         {
             StartOnTabs();
-            var screen = Phone.WaitFor("5 homes");
+            var screen = Phone.WaitFor("6090 E Roosevelt St");
+            Assert.True(screen.Contains("5 homes"));
             Assert.Equal(5, Pins(screen).Count);
 
             Phone.Tap("SearchPageMapView", 3);
             Phone.WaitFor("SearchPageListingScroller");
             Phone.Tap("2018 E McDowell Rd");
-            Phone.WaitFor("DispositionDetailsPageAddressCardStreetAddress");
+            Assert.True(HomeOpened("2018 E McDowell Rd"));
             Phone.Back();
             Phone.WaitFor("SearchPageMapView");
 
@@ -33,12 +39,14 @@ namespace CustomerApp.Tests
                 Phone.Screen().Items.Where(item => item.Kind == "answer").Select(item => item.Text));
             Phone.Answer("Price (High to Low)");
             Phone.Tap("SearchPageMapListIcon");
-            screen = Phone.WaitFor("SearchPageListingsList");
-            Assert.Equal(new[] { "675,000", "574,000", "533,000", "444,000", "361,000" },
-                screen.Items.Where(item => item.AutomationId == "ListingViewCellListPriceLabel").Select(item => item.Text.Substring(1)));
+            var highToLow = new[] { "675,000", "574,000", "533,000", "444,000", "361,000" };
+            Assert.Equal(highToLow, Eventually(() => Phone.Screen().Items
+                .Where(item => item.AutomationId == "ListingViewCellListPriceLabel").Select(item => item.Text.Substring(1)).ToArray(),
+                prices => prices.SequenceEqual(highToLow)));
             Phone.Tap("SearchPageListingsList", 4);
-            Assert.Contains("6090 E Roosevelt St", Phone.WaitFor("DispositionDetailsPageAddressCardStreetAddress").ToString());
+            Assert.True(HomeOpened("6090 E Roosevelt St"));
             Phone.Back();
+            Phone.WaitFor("SearchPageMapListIcon");
             Phone.Tap("SearchPageMapListIcon");
 
             // The map ignores camera stops within a second of the page's first search.
@@ -68,19 +76,18 @@ namespace CustomerApp.Tests
             var screen = Phone.WaitFor("SearchPagePlacesList");
             Assert.Contains(screen.Items, item => item.Text == "Mesa");
             Phone.Tap("SearchPagePlacesList", 0);
-            screen = Phone.WaitFor("SearchPageSelectedPlaceClearButton");
-            Settle();
-            screen = Phone.Screen();
+            screen = Phone.WaitFor("960 E Main St");
             Assert.False(screen.Contains("SearchPagePlacesList"));
             Assert.Contains(screen.Items, item => item.Text == "Mesa");
-            Assert.True(screen.Contains("960 E Main St"), screen.ToString());
             Assert.Equal("Mesa", Filters().City);
 
+            // The search goes on over the area shown, without the city.
             Phone.Tap("SearchPageSelectedPlaceClearButton");
             Settle();
-            screen = Phone.Screen();
-            Assert.False(screen.Contains("SearchPageSelectedPlaceClearButton"));
-            Assert.Equal(string.Empty, Filters().City);
+            Assert.False(Phone.Screen().Contains("SearchPageSelectedPlaceClearButton"));
+            var filters = Filters();
+            Assert.Equal(string.Empty, filters.City);
+            Assert.True(filters.Boundary.SouthWest.Longitude > -111.9);
             Phone.WaitFor("960 E Main St");
         }
 
@@ -102,7 +109,8 @@ namespace CustomerApp.Tests
             Phone.Tap("list", 4);
             Phone.Tap("FilterListingPageMustHavePoolCheckBox");
             Phone.Tap("ApplyCommandButton");
-            screen = Phone.WaitFor("1 homes");
+            screen = Phone.WaitFor("7452 N Central Ave");
+            Assert.True(screen.Contains("1 homes"));
             Assert.Equal("7452 N Central Ave", Pins(screen).Single().Address);
 
             Phone.Tap("SearchPageFilterIcon");
@@ -180,12 +188,19 @@ namespace CustomerApp.Tests
             SignIn();
             SaveSearch("Mesa pools", "mesa", filters => filters.MustHavePool = true);
             SaveSearch("Tempe", "tempe", filters => filters.MinimumBedrooms = 1);
+            SaveSearch("Nowhere", "nowhere", filters => filters.MustHavePool = true);
 
             Phone.Tab(1);
             Phone.Tab(2);
             Phone.WaitFor("Tempe");
+            Phone.Tap("Nowhere");
+            Phone.WaitFor("We could not load this saved search. Please try again.");
+            Phone.Tap("OK");
+            Assert.True(Phone.Screen().Contains("SavedSearchesPage"));
+
             Phone.Tap("Mesa pools");
-            var screen = Phone.WaitFor("1 homes");
+            var screen = Phone.WaitFor("1506 E Southern Ave");
+            Assert.True(screen.Contains("1 homes"));
             Assert.Equal("1506 E Southern Ave", Pins(screen).Single().Address);
             Assert.Contains(screen.Items, item => item.Kind == "tabs" && item.Text.Contains("0 Listings*"));
         }
@@ -224,7 +239,28 @@ namespace CustomerApp.Tests
             Assert.Equal("Tempe", SavedSearches().Single().Name);
         }
 
-        static System.Collections.Generic.List<Pin> Pins(ConsoleDevice.Screen screen)
+        /// <summary>Reads until <paramref name="done"/> holds, for 10 s at most; returns the last read.</summary>
+        static T Eventually<T>(Func<T> read, Func<T, bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            var value = read();
+            while (!done(value) && clock.Elapsed.TotalSeconds < 10)
+            {
+                Thread.Sleep(50);
+                value = read();
+            }
+
+            return value;
+        }
+
+        /// <summary>Whether the home's page shows <paramref name="address"/> (within 10 s).</summary>
+        bool HomeOpened(string address)
+        {
+            return Eventually(() => Phone.Screen().Items.Any(item => item.AutomationId == "DispositionDetailsPageAddressCardStreetAddress" && item.Text == address),
+                opened => opened);
+        }
+
+        static List<Pin> Pins(Screen screen)
         {
             return screen.Items.Where(item => item.Kind == "pin").Select(item => (Pin)item.Value).ToList();
         }
@@ -235,7 +271,7 @@ namespace CustomerApp.Tests
         }
 
         /// <summary>Saves a search through the app's filters repository, as the filter page does.</summary>
-        void SaveSearch(string name, string city, System.Action<ListingsFilters> change)
+        static void SaveSearch(string name, string city, Action<ListingsFilters> change)
         {
             var filters = new ListingsFilters().GetDefaultListingsFilters();
             change(filters);
@@ -243,7 +279,7 @@ namespace CustomerApp.Tests
                 .SaveSearchAsync(name, filters, new SaveSearchCityStateZip { City = city, State = "az" }).GetAwaiter().GetResult());
         }
 
-        static CustomerApp.Common.Models.CustomerProfile.SavedSearchResponse[] SavedSearches()
+        static SavedSearchResponse[] SavedSearches()
         {
             return FreshIOC.Container.Resolve<ICustomerApiService>().GetSavedSearchesAsync().GetAwaiter().GetResult().ToArray();
         }

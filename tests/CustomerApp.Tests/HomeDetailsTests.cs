@@ -157,7 +157,7 @@ namespace CustomerApp.Tests
         }
 
         [Fact]
-        public void J12_AnEmptyTagIsNotAdded_AndACustomTagCanBeDeleted()
+        public void J12_AnEmptyTagIsNotAdded_ADuplicateIsRefused_AndACustomTagCanBeDeleted()
         {
             StartOnTabs();
             SignIn();
@@ -173,6 +173,11 @@ namespace CustomerApp.Tests
             Phone.Type("AddSavedHomeModalTagEntry", "Pool");
             Phone.Tap("AddSavedHomeModalSaveTagButton");
             Settle();
+            Phone.Tap("AddSavedHomeModalAddTagButton");
+            Phone.Type("AddSavedHomeModalTagEntry", "pool");
+            Phone.Tap("AddSavedHomeModalSaveTagButton");
+            Phone.WaitFor("A tag with this name already exists.");
+
             Phone.Tap("Pool");
             Phone.WaitFor("Tag Options");
             Phone.Answer("Delete Tag");

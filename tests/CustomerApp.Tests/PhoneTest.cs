@@ -1,6 +1,8 @@
 // The harness of the job tests. Derive a test class from PhoneTest: the stand-in phone and the
-// in-process stand-in backend start once per test run (through example's PlatformHead), and each
-// test gets a fresh phone (its own data folder: preferences, cache) and a backend back at its seed.
+// in-process stand-in backend start once per test run (through example's PlatformHead; a
+// CUSTOMERAPP_API_URL of the environment is ignored), and each test gets a fresh phone (its own
+// data folder: preferences, cache; no CONSOLEDEVICE_* or CUSTOMERAPI_* setting left from another
+// test) and a backend back at its seed (CustomerApiServer.Outbox holds the mails and texts it sent).
 //
 //     public class MyJobTests : PhoneTest
 //     {
@@ -20,7 +22,10 @@
 // escaped the phone's main thread (a crash on a real phone). Tests run one at a time: the app and
 // its container are static.
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using ConsoleDevice;
 using CustomerApi;
@@ -48,6 +53,12 @@ namespace CustomerApp.Tests
         protected PhoneTest()
         {
             Phone = SharedPhone.Value;
+            // The phone's and the backend's settings of an earlier test are dropped.
+            foreach (var name in Environment.GetEnvironmentVariables().Keys.Cast<string>().Where(name => name.StartsWith("CONSOLEDEVICE_") || name.StartsWith("CUSTOMERAPI_")))
+            {
+                Environment.SetEnvironmentVariable(name, null);
+            }
+
             DataFolder = Path.Combine(Path.GetTempPath(), "customerapp-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
             Environment.SetEnvironmentVariable("CONSOLEDEVICE_APPDATA", Path.Combine(DataFolder, "phone"));
@@ -63,9 +74,19 @@ namespace CustomerApp.Tests
 
         protected App App => (App)Xamarin.Forms.Application.Current;
 
-        /// <summary>Starts the app (or restarts it) and waits until it has settled.</summary>
+        /// <summary>
+        /// Starts the app (or restarts it) and waits until it has settled. As in the new process a
+        /// phone starts an app in, no message subscription of an earlier app is left to answer.
+        /// </summary>
         protected void StartApp()
         {
+            var messaging = FormsToolkit.MessagingService.Current;
+            var fields = BindingFlags.NonPublic | BindingFlags.Instance;
+            lock (typeof(FormsToolkit.MessagingService).GetField("_gate", fields).GetValue(messaging))
+            {
+                ((IList)typeof(FormsToolkit.MessagingService).GetField("_subscriptions", fields).GetValue(messaging)).Clear();
+            }
+
             PlatformHead.LoadApplication(Phone);
             Settle();
         }

@@ -288,8 +288,8 @@ namespace CustomerApp.Services
                         var listingId = uri.Segments[1]?.Replace("/", "");
                         var instantAccessKey = uri.Segments[3];
 
-                        // Feedback links are always treated as BuyYourOwn listings.
-                        var feedbackData = new FeedbackData { InstantAccessKey = instantAccessKey, ListingId = new DispositionId(DispositionSource.BuyYourOwn, listingId) };
+                        // The listing id is read as in share links ("op-123").
+                        var feedbackData = new FeedbackData { InstantAccessKey = instantAccessKey, ListingId = DispositionId.Parse(listingId) };
                         await GoToPage(typeof(FeedbackViewModel), feedbackData);
                     }
                     catch (Exception e)

@@ -90,6 +90,7 @@ namespace CustomerApp.ViewModels
                 if (string.IsNullOrEmpty(changePasswordRequestData.Email) || string.IsNullOrEmpty(changePasswordRequestData.Code))
                 {
                     _Logger.Error("An email or code was empty for an email reset request");
+                    Email = changePasswordRequestData.Email;
 
                     // When the email is present, the reset email is sent again. When it is
                     // missing, only a generic alert is shown.

@@ -1032,8 +1032,9 @@ namespace CustomerApp.ViewModels
         }
 
         /// <summary>
-        /// MinReserve is never offered. Every other SortBy value needs a DisplayAttribute name, and
-        /// the chosen name is mapped back by matching that name.
+        /// MinReserve is never offered. Every other SortBy value is shown once (the enum's other
+        /// names share its values) and needs a DisplayAttribute name, and the chosen name is mapped
+        /// back by matching that name.
         /// </summary>
         private async Task ExecuteChangeSortCommand()
         {
