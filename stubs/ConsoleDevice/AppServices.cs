@@ -12,7 +12,7 @@ namespace ConsoleDevice
 {
     static class AppServices
     {
-        static readonly PhoneBusyIndicator BusyIndicator = new PhoneBusyIndicator();
+        static PhoneBusyIndicator BusyIndicator = new PhoneBusyIndicator();
 
         /// <summary>The busy indicator's message while it shows ("" without one), else null.</summary>
         public static string BusyMessage => BusyIndicator.Message;
@@ -22,6 +22,16 @@ namespace ConsoleDevice
             DependencyService.RegisterSingleton<IBusyIndicatorService>(BusyIndicator);
             DependencyService.RegisterSingleton<ICultureServiceLocator>(new CultureServiceLocator());
             DependencyService.RegisterSingleton<IDeviceOrientationServiceLocator>(new OrientationServiceLocator());
+        }
+
+        /// <summary>
+        /// Registers a new, hidden busy indicator for a new app: an earlier app that is left busy
+        /// keeps its own.
+        /// </summary>
+        public static void RenewBusyIndicator()
+        {
+            BusyIndicator = new PhoneBusyIndicator();
+            DependencyService.RegisterSingleton<IBusyIndicatorService>(BusyIndicator);
         }
 
         /// <summary>A busy overlay, shown on the screen as "(busy: message)".</summary>

@@ -29,6 +29,15 @@ namespace ConsoleDevice
 
         public PhoneDialogs()
         {
+            Subscribe();
+        }
+
+        /// <summary>
+        /// Listens for the alerts and action sheets pages send (again after the phone has cleared
+        /// the message subscriptions for a new app).
+        /// </summary>
+        public void Subscribe()
+        {
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => Open(new PhoneDialog
             {
                 Kind = "alert",
@@ -81,19 +90,15 @@ namespace ConsoleDevice
             return true;
         }
 
-        /// <summary>Closes every dialog as if cancelled (for a new app).</summary>
+        /// <summary>
+        /// Drops every dialog unanswered (for a new app): the earlier app's code that waits on one
+        /// never resumes, as when its process ends.
+        /// </summary>
         public void Clear()
         {
-            List<PhoneDialog> open;
             lock (_gate)
             {
-                open = _open.ToList();
                 _open.Clear();
-            }
-
-            foreach (var dialog in open)
-            {
-                dialog.Complete(dialog.Kind == "alert" ? null : dialog.Buttons.LastOrDefault());
             }
         }
 

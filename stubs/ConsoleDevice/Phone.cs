@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -26,6 +27,9 @@ namespace ConsoleDevice
         /// <summary>How long the console waits for quiet before printing the screen.</summary>
         static readonly TimeSpan ConsoleQuiet = TimeSpan.FromMilliseconds(250);
         static Phone _current;
+
+        /// <summary>Xamarin.Forms' own reset of MessagingCenter (its single instance is read-only).</summary>
+        static readonly MethodInfo ClearMessageSubscribers = typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static);
 
         readonly PhoneThread _mainThread = new PhoneThread();
         readonly ScreenReader _reader = new ScreenReader();
@@ -107,10 +111,11 @@ namespace ConsoleDevice
         }
 
         /// <summary>
-        /// Loads an application, as a platform head does: closes what a previous app left open
-        /// (alerts, popups, timers), sets the phone's locale (CONSOLEDEVICE_CULTURE), makes the app
-        /// on the main thread, shows its main page, then sends it OnStart. Returns once the app is
-        /// made; OnStart runs next on the main thread.
+        /// Loads an application, as a platform head does: leaves nothing of a previous app to act
+        /// on it, as its new process would (no alert, popup, busy overlay, message subscription,
+        /// timer, geolocator or pending continuation of the previous app), sets the phone's locale
+        /// (CONSOLEDEVICE_CULTURE), makes the app on the main thread, shows its main page, then
+        /// sends it OnStart. Returns once the app is made; OnStart runs next on the main thread.
         /// </summary>
         public void Run(Func<Application> createApplication)
         {
@@ -119,7 +124,6 @@ namespace ConsoleDevice
                 throw new ArgumentNullException(nameof(createApplication));
             }
 
-            _dialogs.Clear();
             lock (_gate)
             {
                 _opened.Clear();
@@ -129,12 +133,14 @@ namespace ConsoleDevice
             Application application = null;
             _mainThread.Invoke(() =>
             {
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                {
-                    PopupNavigation.Instance.PopAsync(false);
-                }
-
+                _mainThread.RenewContext();
                 _mainThread.ClearTimers();
+                _dialogs.Clear();
+                ClearMessageSubscribers.Invoke(null, null);
+                _dialogs.Subscribe();
+                PopupNavigation.Renew();
+                AppServices.RenewBusyIndicator();
+                AppDomain.CurrentDomain.SetData(PhoneSettings.AppRunSlot, PhoneSettings.AppRun + 1);
                 _appeared = new List<Page>();
                 // The phone's locale, for the main thread and every other thread the app uses.
                 var culture = PhoneSettings.Culture;

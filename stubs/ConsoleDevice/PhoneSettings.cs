@@ -108,6 +108,15 @@ namespace ConsoleDevice
         public const string OpensSink = "ConsoleDevice.Opens";
 
         /// <summary>
+        /// Name of the AppDomain data slot where the phone counts the apps it has loaded, so that
+        /// the phone-feature stand-ins can give each app what its own process would have.
+        /// </summary>
+        public const string AppRunSlot = "ConsoleDevice.AppRun";
+
+        /// <summary>How many apps the phone has loaded in this process (0 before the first).</summary>
+        public static int AppRun => AppDomain.CurrentDomain.GetData(AppRunSlot) is int run ? run : 0;
+
+        /// <summary>
         /// Hands what the phone would open in another app ("browser: https://...") to the running
         /// phone, or prints it as "phone opens browser: https://..." when no phone runs.
         /// </summary>

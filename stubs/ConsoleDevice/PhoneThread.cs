@@ -1,5 +1,6 @@
 // Part of the stand-in phone: its main (UI) thread. One dedicated thread runs queued work and
-// timers in order, with a SynchronizationContext so that awaits started on it resume on it.
+// timers in order, with a SynchronizationContext so that awaits started on it resume on it (a new
+// one for each app, so that an earlier app's continuations are dropped).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,6 +21,7 @@ namespace ConsoleDevice
         readonly Stopwatch _clock = Stopwatch.StartNew();
         readonly Thread _thread;
         bool _busy;
+        volatile PhoneSynchronizationContext _context;
 
         public PhoneThread()
         {
@@ -140,6 +142,17 @@ namespace ConsoleDevice
             }
         }
 
+        /// <summary>
+        /// Gives the main thread a new SynchronizationContext (for a new app; call it on the main
+        /// thread). What an earlier app's awaits post to their old context is dropped, as when the
+        /// earlier app's process ends.
+        /// </summary>
+        public void RenewContext()
+        {
+            _context = new PhoneSynchronizationContext(this);
+            SynchronizationContext.SetSynchronizationContext(_context);
+        }
+
         /// <summary>Drops every timer (for a new app).</summary>
         public void ClearTimers()
         {
@@ -151,7 +164,7 @@ namespace ConsoleDevice
 
         void Loop()
         {
-            SynchronizationContext.SetSynchronizationContext(new PhoneSynchronizationContext(this));
+            RenewContext();
             while (true)
             {
                 Action action = null;
@@ -230,7 +243,10 @@ namespace ConsoleDevice
             public Func<bool> Callback;
         }
 
-        /// <summary>Sends posted continuations to the phone's main thread.</summary>
+        /// <summary>
+        /// Sends posted continuations to the phone's main thread, while it is the main thread's
+        /// context (one app's run).
+        /// </summary>
         sealed class PhoneSynchronizationContext : SynchronizationContext
         {
             readonly PhoneThread _thread;
@@ -242,7 +258,10 @@ namespace ConsoleDevice
 
             public override void Post(SendOrPostCallback d, object state)
             {
-                _thread.Post(() => d(state));
+                if (_thread._context == this)
+                {
+                    _thread.Post(() => d(state));
+                }
             }
 
             public override void Send(SendOrPostCallback d, object state)

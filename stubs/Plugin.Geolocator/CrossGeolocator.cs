@@ -1,6 +1,7 @@
 // Stand-in for the geolocator plugin: CrossGeolocator.Current. The phone's location is read from
 // its settings (CONSOLEDEVICE_LATITUDE / CONSOLEDEVICE_LONGITUDE); while listening, a changed
-// setting is reported through PositionChanged, checked at the asked interval.
+// setting is reported through PositionChanged, checked at the asked interval. Each app the phone
+// loads gets its own geolocator, as in its own process.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,9 +15,31 @@ namespace Plugin.Geolocator
     /// </summary>
     public static class CrossGeolocator
     {
-        static readonly Lazy<IGeolocator> Implementation = new Lazy<IGeolocator>(() => new SettingsGeolocator());
+        static readonly object Gate = new object();
+        static SettingsGeolocator _implementation;
+        static int _appRun;
 
-        public static IGeolocator Current => Implementation.Value;
+        /// <summary>
+        /// The geolocator of the app the phone runs. An app loaded later gets a fresh one; the
+        /// earlier app's stops listening and drops its handlers.
+        /// </summary>
+        public static IGeolocator Current
+        {
+            get
+            {
+                lock (Gate)
+                {
+                    if (_implementation == null || _appRun != PhoneSettings.AppRun)
+                    {
+                        _implementation?.Close();
+                        _implementation = new SettingsGeolocator();
+                        _appRun = PhoneSettings.AppRun;
+                    }
+
+                    return _implementation;
+                }
+            }
+        }
     }
 
     /// <summary>
@@ -82,6 +105,13 @@ namespace Plugin.Geolocator
             }
 
             return Task.FromResult(true);
+        }
+
+        /// <summary>Stops listening and drops every PositionChanged handler.</summary>
+        public void Close()
+        {
+            StopListeningAsync();
+            PositionChanged = null;
         }
 
         void ReportIfMoved()

@@ -159,6 +159,9 @@ namespace CustomerApp.Tests
             Phone.WaitFor("AccountOverviewPageRequestedPurchaseOffers");
             Assert.Equal("Alex Rivera", TextOf("AccountOverviewPageLoggedInUserLabel"));
             Assert.Equal("buyer@example.com", Preferences.UserInfo.Email);
+            // The homes saved elsewhere load in the background after the login; the tab lists
+            // what has loaded when it appears.
+            Settle();
             Phone.Tab(1);
             Phone.WaitFor("6090 E Roosevelt St");
         }

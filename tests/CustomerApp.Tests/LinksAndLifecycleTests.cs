@@ -5,8 +5,10 @@ using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models;
 using CustomerApp.Common.Models.Enums;
 using CustomerApp.Helpers;
+using CustomerApp.Services;
 using FreshMvvmExtended;
 using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
 using Xunit;
 
 namespace CustomerApp.Tests
@@ -77,6 +79,10 @@ namespace CustomerApp.Tests
             Assert.Equal("dallas", Preferences.CurrentMarket.Name);
             Assert.Null(FreshIOC.Container.Resolve<IFilterRepository>().GetTotalFiltersChanged());
             Phone.Tab(0);
+            // The map has moved to the new market.
+            var map = (Map)Phone.Screen().Items.First(i => i.AutomationId == "SearchPageMapView").Element;
+            var centre = Phone.MainThread.Invoke(() => map.VisibleRegion.Center);
+            Assert.True(Math.Abs(centre.Latitude - 32.78) < 0.1 && Math.Abs(centre.Longitude + 96.8) < 0.1, centre.ToString());
             Phone.Tap("SearchPageMapListIcon");
             var screen = Phone.WaitFor("5840 Swiss Ave");
             Assert.DoesNotContain(screen.Items, i => i.Text.Contains("Phoenix"));
@@ -95,7 +101,7 @@ namespace CustomerApp.Tests
 
             StartApp();
             var screen = Phone.WaitFor(Reminder);
-            var toured = DateTime.UtcNow.AddMinutes(-40).ToLocalTime();
+            var toured = Showings.GetShowingByKey("key-1").RequestDateTime.ToLocalTime();
             Assert.Contains(screen.Items, i => i.AutomationId == "FeedbackNotificationModalPageMessageLabel"
                 && i.Text.Contains(Roosevelt) && i.Text.EndsWith($"which you toured on {toured:M/d/yyyy}."));
             Phone.Tap("FeedbackNotificationModalPageLeaveFeedbackButton");
@@ -163,7 +169,7 @@ namespace CustomerApp.Tests
         public void J49_EachLinkOpensItsScreen_ALinkMatchingNoneChangesNothing_AndOnboardingDropsHomeAndPhotoLinks()
         {
             const string homeLink = "https://buy.homes.example/homes/op-1001/x";
-            const string photosLink = "https://sell.customerapp.example/request-offer/00000000-0000-0000-0000-000000000000/pending-images";
+            const string photosLink = "https://sell.customerapp.example/request-offer/3f6c2a9e-1b7d-4c52-9a0e-7d1f5b8c2e41/pending-images";
 
             StartApp();
             Phone.WaitFor("OnboardingPageGetStartedButton");

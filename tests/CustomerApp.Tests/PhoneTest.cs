@@ -76,7 +76,8 @@ namespace CustomerApp.Tests
 
         /// <summary>
         /// Starts the app (or restarts it) and waits until it has settled. As in the new process a
-        /// phone starts an app in, no message subscription of an earlier app is left to answer.
+        /// phone starts an app in, no message subscription of an earlier app is left to answer and
+        /// no tab container of it is left in the app's static (the phone drops the rest).
         /// </summary>
         protected void StartApp()
         {
@@ -87,6 +88,7 @@ namespace CustomerApp.Tests
                 ((IList)typeof(FormsToolkit.MessagingService).GetField("_subscriptions", fields).GetValue(messaging)).Clear();
             }
 
+            App.FreshTabNavContainer = null;
             PlatformHead.LoadApplication(Phone);
             Settle();
         }

@@ -517,6 +517,8 @@ namespace CustomerApp.ViewModels
                 }
 
                 CenterRegion = region;
+                // The filters carry the place's area, so the search they start covers it.
+                currentFilters.Boundary = newBounds;
                 _FilterRepository.SetFilters(currentFilters, true, false);
                 SetNewSearchBounds(newBounds).FireAndForget();
                 HandlePlacesSearchFilters();

@@ -10,23 +10,31 @@ using Xamarin.Forms;
 namespace Rg.Plugins.Popup.Services
 {
     /// <summary>
-    /// The process-wide popup stack. A pushed page gets the application as its parent, so its
-    /// DynamicResource references reach the application's resources; the parent is cleared again
-    /// when the page is popped.
+    /// The popup stack (one for each app loaded). A pushed page gets the application as its
+    /// parent, so its DynamicResource references reach the application's resources; the parent is
+    /// cleared again when the page is popped.
     /// </summary>
     public class PopupNavigation : IPopupNavigation
     {
-        private static readonly Lazy<IPopupNavigation> _instance =
-            new Lazy<IPopupNavigation>(() => new PopupNavigation());
+        private static volatile IPopupNavigation _instance = new PopupNavigation();
 
         private readonly object _gate = new object();
 
         private readonly List<PopupPage> _stack = new List<PopupPage>();
 
         /// <summary>
-        /// The single popup stack.
+        /// The running app's popup stack.
         /// </summary>
-        public static IPopupNavigation Instance => _instance.Value;
+        public static IPopupNavigation Instance => _instance;
+
+        /// <summary>
+        /// Gives a newly loaded app its own empty popup stack, as its new process would; the stack
+        /// an earlier app holds stays with that app (the stand-in phone calls this).
+        /// </summary>
+        internal static void Renew()
+        {
+            _instance = new PopupNavigation();
+        }
 
         /// <inheritdoc />
         public event EventHandler PopupStackChanged;
