@@ -347,7 +347,6 @@ namespace CustomerApp.Tests
             Phone.Link(ApiHelper.EmailFailureUrl);
             Phone.WaitFor("We could not verify your email address.");
             Assert.False(Preferences.UserInfo.IsEmailConfirmed);
-            WaitForTheToastToClose();
         }
 
         [Fact]

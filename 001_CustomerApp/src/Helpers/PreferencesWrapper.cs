@@ -39,25 +39,12 @@ namespace CustomerApp.Helpers
         }
 
         /// <summary>
-        /// Kept as its two corners, since the map's bounds type has no settable properties.
+        /// Kept as a boundary, since the map's bounds type has no settable properties.
         /// </summary>
         public Bounds CurrentBounds
         {
-            get
-            {
-                var corners = GetObject<Position[]>(nameof(CurrentBounds));
-                return corners == null
-                    ? null
-                    : new Bounds(new Xamarin.Forms.GoogleMaps.Position(corners[0].Latitude, corners[0].Longitude),
-                                 new Xamarin.Forms.GoogleMaps.Position(corners[1].Latitude, corners[1].Longitude));
-            }
-            set => SetObject(nameof(CurrentBounds), value == null
-                    ? null
-                    : new[]
-                    {
-                        new Position(value.SouthWest.Latitude, value.SouthWest.Longitude),
-                        new Position(value.NorthEast.Latitude, value.NorthEast.Longitude)
-                    });
+            get => GetObject<Boundary>(nameof(CurrentBounds))?.ToBounds();
+            set => SetObject(nameof(CurrentBounds), value == null ? null : Boundary.FromBounds(value));
         }
 
         public Position CurrentPosition
