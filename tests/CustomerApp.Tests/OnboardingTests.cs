@@ -20,6 +20,20 @@ namespace CustomerApp.Tests
             Phone.Tap("Choose Another Market");
             Phone.WaitFor("Dallas, TX");
             Phone.Tap("OnboardingPageMarketsList", 0);
+
+            // Signed in on the full log-in page, then backed out of the identity check: the
+            // instant-access step offers Continue.
+            Phone.Tap("OnboardingPageLogInButton");
+            Phone.Type("UsernameEntry", "buyer@example.com");
+            Phone.Type("Password", "Password1!");
+            Phone.Tap("LoginButton");
+            Phone.WaitFor("VerifyIdentificationInfoPage");
+            Settle();
+            Phone.Back();
+            Phone.Back();
+            Phone.WaitFor("OnboardingPageInstantAccessContinueButton");
+            Settle();
+
             Phone.Tap("OnboardingPageInstantAccessNevermindButton");
             Phone.WaitFor("Dallas, TX");
             Phone.Tap("OnboardingPageFinish");

@@ -223,11 +223,10 @@ namespace CustomerApp.Tests
         }
 
         [Fact]
-        public void J22_FeedbackFromTheLink_IsSentAndMarksTheTourDone()
+        public void J22_FeedbackFromTheLink_IsSent_ThoughThePhoneHoldsNoTour()
         {
             StartOnTabs();
             SignInOnAccountTab();
-            RecordTour("op-1001", "key-1");
 
             Phone.Link("https://buy.homes.example/op-1001/feedback/key-1");
             Phone.WaitFor(Roosevelt);
@@ -240,9 +239,8 @@ namespace CustomerApp.Tests
             Phone.WaitFor("Thanks for your feedback!");
             Settle();
 
-            var feedback = Showings.GetShowingByKey("key-1").Feedback;
-            Assert.Equal((Ratings.Excellent, Ratings.Good, HomeInterests.NotInterested, "Lovely yard"),
-                (feedback.Experience.Value, feedback.Cleanliness.Value, feedback.Interest.Value, feedback.Comments));
+            Assert.DoesNotContain(Phone.Screen().Items, i => i.AutomationId == "FeedbackPageSubmitButton");
+            Assert.Null(Showings.GetShowingByKey("key-1"));
         }
 
         [Fact]
@@ -265,7 +263,9 @@ namespace CustomerApp.Tests
             Settle();
 
             Assert.DoesNotContain("Tell us what you thought of it.", Phone.Screen().ToString());
-            Assert.NotNull(Showings.GetShowingByKey("key-2").Feedback);
+            var feedback = Showings.GetShowingByKey("key-2").Feedback;
+            Assert.Equal((Ratings.Good, Ratings.Good, HomeInterests.Interested),
+                (feedback.Experience.Value, feedback.Cleanliness.Value, feedback.Interest.Value));
         }
 
         [Fact]

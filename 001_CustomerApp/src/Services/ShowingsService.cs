@@ -186,8 +186,8 @@ namespace CustomerApp.Services
                 }
 
                 var existingInstantAccessShowing = GetShowingByKey(instantAccessKey);
-                // Returns false here even though the backend has already accepted the feedback.
-                if (existingInstantAccessShowing.IsNull()) return false;
+                // The backend has the feedback; a tour this phone does not hold has nothing to record.
+                if (existingInstantAccessShowing.IsNull()) return true;
 
                 existingInstantAccessShowing.Feedback = feedback;
                 OnShowingSaved(instantAccessKey);

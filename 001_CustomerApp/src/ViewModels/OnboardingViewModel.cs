@@ -185,6 +185,15 @@ namespace CustomerApp.ViewModels
         }
 
         /// <summary>
+        /// A sign-in or sign-up on a page opened from the steps shows when they appear again.
+        /// </summary>
+        protected override void ViewIsAppearing(object sender, EventArgs e)
+        {
+            base.ViewIsAppearing(sender, e);
+            RefreshSignedIn();
+        }
+
+        /// <summary>
         /// Loads the market list (the same areas the housing market page offers).
         /// </summary>
         public override async Task InitAsync(object initData)
