@@ -178,14 +178,8 @@ namespace CustomerApp.ViewModels
             }
         }
 
-        public override void Init(object initData)
-        {
-            base.Init(initData);
-            RefreshSignedIn();
-        }
-
         /// <summary>
-        /// A sign-in or sign-up on a page opened from the steps shows when they appear again.
+        /// The steps read the sign-in each time they appear, so one made on a page opened from them shows.
         /// </summary>
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
