@@ -102,7 +102,18 @@ namespace CustomerApp.Controls
 
             // The item becomes the binding context of the created content.
             template.SetValue(BindingContextProperty, item);
-            return (View)template.CreateContent();
+            var view = (View)template.CreateContent();
+            // Children built after the tap command was set get its recognizer here.
+            if (container is RepeatableFlex flex && flex.ItemTapCommand != null)
+            {
+                view.GestureRecognizers.Add(new TapGestureRecognizer
+                {
+                    Command = flex.ItemTapCommand,
+                    CommandParameter = item
+                });
+            }
+
+            return view;
         }
 
         private static void ItemsChanged(BindableObject bindable, object oldValue, object newValue)
