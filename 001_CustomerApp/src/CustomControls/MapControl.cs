@@ -63,7 +63,7 @@ namespace CustomerApp.CustomControls
 
         protected override void OnPropertyChanged(string propertyName = null)
         {
-            base.OnPropertyChanging(propertyName);
+            base.OnPropertyChanged(propertyName);
             // Each change of the base map's Region is mirrored into MapRegion.
             if (propertyName == "Region")
             {
