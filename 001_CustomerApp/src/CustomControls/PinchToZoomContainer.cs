@@ -107,7 +107,7 @@ namespace CustomerApp.CustomControls
                     }
 
                     var minY = Math.Min(0, 0 - (Content.Height * Content.Scale / 2));
-                    var maxY = Math.Max(0, _screenWidth - (Content.Height * Content.Scale / 2));
+                    var maxY = Math.Max(0, _screenHeight/_screenDensity - (Content.Height * Content.Scale / 2));
                     if (y < minY)
                     {
                         y = minY;
