@@ -165,9 +165,9 @@ namespace CustomerApp.Services
 			catch (Exception ex)
 			{
 				_Logger.Error("Error while saving favorite", ex);
-				// Any exception is logged and the requested state is returned, the same value a
-				// success gives.
-				return saveOrRemove;
+				// Any exception is logged and the opposite of the requested state is returned,
+				// the same value a failed API call gives.
+				return !saveOrRemove;
 			}
 		}
 
@@ -411,10 +411,14 @@ namespace CustomerApp.Services
 
 			lock (_synclock)
 			{
-				// Fallback when the cache read threw before any list was assigned.
+				// Fallback when the cache read threw before a list was assigned.
 				if (_UserFavorites == null)
 				{
 					_UserFavorites = new UserFavorites();
+				}
+
+				if (_cloudFavorites == null)
+				{
 					_cloudFavorites = new UserFavorites();
 				}
 			}
