@@ -137,8 +137,8 @@ namespace CustomerApp.Services
             bool areEqual = objectComparison.AreEqual;
             if (!areEqual || reset)
             {
-                // Keeps the caller's instance, not a copy.
-                _filter = filters;
+                // Keeps a copy, not the caller's instance.
+                _filter = filters.Clone();
                 if (_Cache.Exists(FiltersCacheKey))
                 {
                     _Cache.Empty(FiltersCacheKey);
