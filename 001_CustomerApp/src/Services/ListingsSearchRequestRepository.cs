@@ -341,7 +341,7 @@ namespace CustomerApp.Services
         {
             var listing = GetListingByAddress(address);
 
-            if (listing is null)
+            if (listing?.Coordinate is null)
             {
                 return ProximitySearchResult<ListingSummary>.Empty();
             }
@@ -357,8 +357,8 @@ namespace CustomerApp.Services
 
             //get all listings within XX miles of the selected listing
             var proximityListings = new List<ProximityItem<ListingSummary>>();
-            // The selected listing must have a coordinate. Only the other items are checked for
-            // null.
+            // The selected listing's coordinate was checked above. Here the other items are checked
+            // for null.
             var listingPosition = listing.Coordinate.ToMapPosition();
                 
             foreach (var item in clone )
