@@ -22,7 +22,7 @@ namespace CustomerApp.Services.Logging
 
         private async Task<Guid?> InstallId()
         {
-            return await AppCenter.GetInstallIdAsync();
+            return await AppCenter.GetInstallIdAsync().ConfigureAwait(false);
         }
  
         public void Debug(string message)
@@ -58,7 +58,7 @@ namespace CustomerApp.Services.Logging
                 { "memberName", memberName },
                 { "lineNumber", lineNumber.ToString() },
                 { "user", _Preferences.UserInfo?.Email },
-                { "installId", InstallId().ToString() }
+                { "installId", InstallId().GetAwaiter().GetResult()?.ToString() }
             };
             Report(ex, properties);
         }
