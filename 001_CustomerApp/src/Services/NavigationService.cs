@@ -223,9 +223,20 @@ namespace CustomerApp.Services
                     System.Text.RegularExpressions.Regex.IsMatch
                     (uri.AbsoluteUri, "(?:lanvilio.*\\/(?:reset-password\\?email=)(.*)(?:&code=)(.*))"))
                 {
-                    var queryparams = uri.Query.Split('&');
-                    var email = queryparams[0].Substring(7).Replace("%40", "@");
-                    var code = queryparams[1].Substring(5);
+                    string email = null;
+                    string code;
+                    if (string.IsNullOrEmpty(uri.Query))
+                    {
+                        // The token sits in the path, after "reset-password/".
+                        code = System.Text.RegularExpressions.Regex.Match
+                            (uri.AbsoluteUri, "(?:lanvilio.*\\/(?:reset-password\\/)(.*))").Groups[1].Value;
+                    }
+                    else
+                    {
+                        var queryparams = uri.Query.Split('&');
+                        email = queryparams[0].Substring(7).Replace("%40", "@");
+                        code = queryparams[1].Substring(5);
+                    }
 
                     var changePasswordRequest = new ChangePasswordRequest { Code = code, Email = email };
                     await GoToPage(typeof(ResetPasswordViewModel), changePasswordRequest);
