@@ -317,7 +317,7 @@ namespace CustomerApp.Services
             GoogleAPILanguage language)
         {
             string uri = MapsApiUrl + "/maps/api/place/autocomplete/json";
-            string newValue = Uri.EscapeUriString(newTextValue);
+            string newValue = Uri.EscapeDataString(newTextValue);
 
             var placeTypeValue = PlaceTypeValue(type);
 
