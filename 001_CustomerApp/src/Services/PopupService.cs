@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CustomerApp.Common.Interfaces;
 using System.Threading.Tasks;
 using CustomerApp.Common.Helpers;
@@ -90,7 +91,10 @@ namespace CustomerApp.Services
             await Task.Delay(duration)
                         .ContinueWith(async ct =>
                         {
-                            await ClosePopup();
+                            if (_PopupNavigation.PopupStack.Contains(notificationPopup))
+                            {
+                                await _PopupNavigation.RemovePageAsync(notificationPopup);
+                            }
                         },
                         TaskContinuationOptions.ExecuteSynchronously);
         }
@@ -119,6 +123,7 @@ namespace CustomerApp.Services
 
             // The handler closes all popups, then unsubscribes so it fires once. The callback's
             // task is started but not awaited.
+            MessagingCenter.Unsubscribe<PopupDialogAlertViewModel>(this, "response");
             MessagingCenter.Subscribe<PopupDialogAlertViewModel>(this, "response", async (PopupDialogAlertViewModel sender) =>
             {
                 await ClosePopup();

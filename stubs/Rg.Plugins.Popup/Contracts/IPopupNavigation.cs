@@ -36,5 +36,10 @@ namespace Rg.Plugins.Popup.Contracts
         /// Removes every popup, top first; throws when the stack is empty.
         /// </summary>
         Task PopAllAsync(bool animate = true);
+
+        /// <summary>
+        /// Removes <paramref name="page"/> wherever it is in the stack; throws when it is not there.
+        /// </summary>
+        Task RemovePageAsync(PopupPage page, bool animate = true);
     }
 }

@@ -126,10 +126,8 @@ namespace Rg.Plugins.Popup.Services
             return Task.CompletedTask;
         }
 
-        /// <summary>
-        /// Removes <paramref name="page"/> wherever it is in the stack (used by a background tap).
-        /// </summary>
-        internal Task RemovePageAsync(PopupPage page, bool animate = true)
+        /// <inheritdoc />
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
         {
             lock (_gate)
             {
