@@ -232,10 +232,29 @@ namespace CustomerApp.ViewModels
             }
             catch (ApiException apiException)
             {
-                // The API error body is read as a string and handed to
-                // HandleSendConfirmationApiError, which reacts only to the already-confirmed text.
-                var content = await apiException.GetContentAsAsync<string>();
-                await HandleSendConfirmationApiError(content);
+                // The API error body is read as a string. The already-confirmed text is handed to
+                // HandleSendConfirmationApiError; any other API error is logged and shown with the
+                // generic failure text.
+                string content = null;
+                try
+                {
+                    content = await apiException.GetContentAsAsync<string>();
+                }
+                catch (Exception)
+                {
+                    // A body that is not a JSON string is treated like any other API error.
+                }
+
+                if (content == "Email is already confirmed")
+                {
+                    await HandleSendConfirmationApiError(content);
+                    return;
+                }
+
+                _Logger.Error("Error sending confirmation email", apiException);
+                await _PopupService.DisplayAlertPopup(AppResources.TitleUhOh, AppResources.ButtonOk,
+                    "We had trouble sending the confirmation email.  Please try again later",
+                    () => Task.FromResult(false));
             }
             catch (Exception e)
             {
