@@ -559,7 +559,16 @@ namespace CustomerApp.ViewModels
                 // 30.15 there is no lookup; to 30.25 there is. A missing position on either side
                 // counts as moved.
                 if (!ArePositionsApproximatelyEqual(previousPosition, newPosition))
-                    await GetNearestLanvilioHome();
+                {
+                    try
+                    {
+                        await GetNearestLanvilioHome();
+                    }
+                    catch (Exception ex)
+                    {
+                        _Logger.Error("Unable to retrieve nearest home", ex);
+                    }
+                }
             }
             // Passed on only after the comparison above has read CurrentPosition.
             base.GeolocationServiceOnCurrentPositionChanged(sender, e);
