@@ -353,6 +353,7 @@ namespace CustomerApp.ViewModels
 			{
 				await _PopupService.DisplayAlertPopup(AppResources.TitleUhOh, AppResources.ButtonOk, AppResources.MessageInstantAccessMockLocation);
 				_isSubmittinIaRequest = false;
+				SetBusyFlag(false);
 				return;
 			}
 
@@ -362,6 +363,7 @@ namespace CustomerApp.ViewModels
 			{
 				await _PopupService.DisplayAlertPopup(AppResources.TitleTooFar, AppResources.ButtonOk, AppResources.MessageInstantAccessTooFar);
 				_isSubmittinIaRequest = false;
+				SetBusyFlag(false);
 				return;
 			}
 
