@@ -239,13 +239,13 @@ namespace CustomerApp.ViewModels
                 // Trimming is written back to Email, so the field the user sees shows the value
                 // that was actually sent.
                 Email = Email.Trim();
-                // ConfigureAwait(false) means the code after this await may not run on the UI
-                // thread.
+                // The code after this await resumes on the captured context, which keeps it on
+                // the UI thread.
                 var loginTokenResponse = await _authenticationService.Login(new TokenRequest
                 {
                     UserName = Email,
                     Password = PasswordViewModel.Password
-                }, RememberMe).ConfigureAwait(false);
+                }, RememberMe);
 
                 // A null response and an error response are treated the same way and both fall
                 // through to the generic username/password message.
