@@ -198,7 +198,7 @@ namespace CustomerApp.ViewModels
             else
             {
                 // Outside onboarding, success just pops back to the page that opened login.
-                await _NavigationService.GoBack();
+                _MainThread.BeginInvokeOnMainThread(async () => await _NavigationService.GoBack());
             }
         }
 
