@@ -30,7 +30,7 @@ namespace CustomerApp.ViewModels
 
             // Equality rests only on the position hash. Labels and other pin data are ignored, so
             // two pins with the same coordinates match.
-            return x.GetHashCode() == y.GetHashCode();
+            return GetHashCode(x) == GetHashCode(y);
         }
 
         public override int GetHashCode(Pin obj)
