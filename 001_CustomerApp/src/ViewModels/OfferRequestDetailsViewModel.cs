@@ -348,7 +348,9 @@ namespace CustomerApp.ViewModels
 
         async Task ExecuteGoToOfferCommand()
         {
-            // Needs RequestDetails already loaded, because Key is read without a null check.
+            // Does nothing until RequestDetails is loaded, because Key is read from it.
+            if (RequestDetails == null)
+                return;
             var webUri = new Uri($"{ApiHelper.SellSiteUrl}/offer/{RequestDetails.Key}");
             await _Browser.OpenAsync(webUri);
         }
