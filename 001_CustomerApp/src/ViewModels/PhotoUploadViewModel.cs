@@ -396,8 +396,8 @@ namespace CustomerApp.ViewModels
 
             // The gallery is rebuilt from server data, not from the local upload. URLs are matched
             // on the category enum name.
-            var images = GetImagesFromDetails(requestDetails.Images, CurrentImageCategory.ImageCategoryEnum).Select(x => x.URL);
-            Images = new ObservableRangeCollection<string>(images);
+            var images = GetImagesFromDetails(requestDetails.Images, CurrentImageCategory.ImageCategoryEnum).Select(x => x.URL).ToList();
+            _MainThread.BeginInvokeOnMainThread(() => Images = new ObservableRangeCollection<string>(images));
 
             _Logger.Log("PhotoUploaded", new Dictionary<string, string>
             {
@@ -417,7 +417,7 @@ namespace CustomerApp.ViewModels
                 CurrentImageCategoryIndex = 0;
             }
             CurrentImageCategory = ImageCategories[CurrentImageCategoryIndex];
-            var images = CurrentImageCategory?.Images.Select(x => x.URL);
+            var images = (CurrentImageCategory?.Images).EnsureNotNull().Select(x => x.URL);
             Images = new ObservableRangeCollection<string>(images);
             RaisePropertyChanged(nameof(Images));
             RaisePropertyChanged(nameof(HasImages));
@@ -434,7 +434,7 @@ namespace CustomerApp.ViewModels
                 CurrentImageCategoryIndex = ImageCategories.Count - 1;
             }
             CurrentImageCategory = ImageCategories[CurrentImageCategoryIndex];
-            var images = CurrentImageCategory?.Images.Select(x => x.URL);
+            var images = (CurrentImageCategory?.Images).EnsureNotNull().Select(x => x.URL);
             Images = new ObservableRangeCollection<string>(images);
             RaisePropertyChanged(nameof(Images));
             RaisePropertyChanged(nameof(HasImages));
