@@ -202,6 +202,12 @@ namespace CustomerApp.ViewModels
                     await _AuthenticationService.GetUserInfoAsync();
                     await _PopupService.DisplayToastNotification("Changes saved!");
                 }
+                else
+                {
+                    _Logger.Error("Error updating the user profile: " + updateResult);
+
+                    await _PopupService.DisplayAlertPopup(AppResources.TitleUhOh, AppResources.ButtonOk, "Something went wrong while updating your information. Please try again later!", () => Task.FromResult(false));
+                }
             }
             catch (ApiException ex)
             {
