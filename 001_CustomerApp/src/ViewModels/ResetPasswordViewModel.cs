@@ -90,12 +90,14 @@ namespace CustomerApp.ViewModels
                 if (string.IsNullOrEmpty(changePasswordRequestData.Email) || string.IsNullOrEmpty(changePasswordRequestData.Code))
                 {
                     _Logger.Error("An email or code was empty for an email reset request");
-                    Email = changePasswordRequestData.Email;
 
                     // When the email is present, the reset email is sent again. When it is
                     // missing, only a generic alert is shown.
                     if (!string.IsNullOrWhiteSpace(changePasswordRequestData?.Email))
+                    {
+                        Email = changePasswordRequestData.Email;
                         await HandleMalformedRequest();
+                    }
                     else
                         await _PopupService.DisplayAlertPopup(Resx.AppResources.TitleUhOh, Resx.AppResources.ButtonOk, "We had trouble processing the request", () => Task.FromResult(false));
                 }
@@ -181,15 +183,29 @@ namespace CustomerApp.ViewModels
             catch (ApiException apiEx)
             {
                 // The error body is read as an ApiResponse to find out why the reset was refused.
-                ApiResponse apiResponse = await apiEx.GetContentAsAsync<ApiResponse>();
+                ApiResponse apiResponse = null;
+                try
+                {
+                    apiResponse = await apiEx.GetContentAsAsync<ApiResponse>();
+                }
+                catch (Exception contentEx)
+                {
+                    _Logger.Error("Reset Password Error - unreadable error response", contentEx);
+                }
 
                 // An "InvalidToken" error code is treated as a link that was already used. The
                 // user can then request a new reset email.
-                if (!apiResponse.Succeeded && apiResponse.Errors.Any(x => x.Code == "InvalidToken"))
+                if (apiResponse != null && !apiResponse.Succeeded && apiResponse.Errors?.Any(x => x.Code == "InvalidToken") == true)
                 {
                     _Logger.Error("Reset Password Error - link already used", apiEx);
 
                     await _PopupService.DisplayConfirmationPopup("Password Already Reset", "This link was already used to reset your password! Do you want to reset your password again?", Resx.AppResources.ButtonYes, Resx.AppResources.ButtonNo, HandleResetLinkAlreadyUsed);
+                }
+                else
+                {
+                    _Logger.Error("Reset Password Error", apiEx);
+
+                    await _PopupService.DisplayAlertPopup("Password Update Issue", Resx.AppResources.ButtonOk, "We were unable to update your password!", () => Task.FromResult(false));
                 }
             }
             catch (Exception ex)
