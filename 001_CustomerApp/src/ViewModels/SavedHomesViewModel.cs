@@ -177,6 +177,7 @@ namespace CustomerApp.ViewModels {
 
                 isActive = value;
                 RaisePropertyChanged();
+                IsActiveChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -402,7 +403,7 @@ namespace CustomerApp.ViewModels {
             var actionSheetResults = await CoreMethods.DisplayActionSheet("Sort by:", "Cancel", null, sortOptions);
 
             // Any result other than "Cancel" is treated as a chosen label.
-            if(actionSheetResults != "Cancel") {
+            if(actionSheetResults != null && actionSheetResults != "Cancel") {
                 // The chosen label is mapped back to its enum value by matching
                 // DisplayAttribute.Name on the public static fields of SortBy.
                 var items = typeof(SortBy)
@@ -481,8 +482,8 @@ namespace CustomerApp.ViewModels {
 
                 var results = _FavoritesRepository.GetFavoriteListings();
 
-                // With no results, Favorites and FavoritesAvailable keep their earlier values, and
-                // only the visible list is replaced by an empty collection.
+                // With no results, Favorites, FavoritesAvailable and the visible list are all reset
+                // to empty.
                 if(results.Any()) {
                     Favorites = results;
 
@@ -500,6 +501,8 @@ namespace CustomerApp.ViewModels {
                     // A new empty instance goes through the setter, which raises FavoriteListings
                     // and ShowFavoriteListings.
                     FavoriteListings = new ObservableRangeCollection<ListingViewViewModel>();
+                    Favorites = results;
+                    FavoritesAvailable = string.Format(CultureInfo.InvariantCulture, "{0:n0}", 0);
                 }
 
                 // This is needed after ReplaceRange, which does not pass through the
