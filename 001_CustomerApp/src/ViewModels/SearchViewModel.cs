@@ -812,12 +812,15 @@ namespace CustomerApp.ViewModels
                 }
                 var latestPins = await GetPinsForListingsAsync(currentListings).ConfigureAwait(false);
                 var listings = await GetOrderedListingViewViewModelsAsync(currentListings, CurrentSort).ConfigureAwait(false);
-                if (Device.RuntimePlatform == Device.iOS && Device.Idiom == TargetIdiom.Tablet && _DeviceInfo.GetVersion().Major == 12 && ListingCollection.Any())
+                RunOnUi(() =>
                 {
-                    // On this device and OS version a fresh collection is used instead of replacing the range in place.
-                    ListingCollection = new ObservableRangeCollection<ListingViewViewModel>();
-                }
-                ListingCollection.ReplaceRange(listings);
+                    if (Device.RuntimePlatform == Device.iOS && Device.Idiom == TargetIdiom.Tablet && _DeviceInfo.GetVersion().Major == 12 && ListingCollection.Any())
+                    {
+                        // On this device and OS version a fresh collection is used instead of replacing the range in place.
+                        ListingCollection = new ObservableRangeCollection<ListingViewViewModel>();
+                    }
+                    ListingCollection.ReplaceRange(listings);
+                });
                 var pinResult = await GetMergedPinsAsync(latestPins).ConfigureAwait(false);
                 // With no pins on the map, GetMergedPinsAsync reports every pin as added. They are
                 // all added in a single UI call, without the timer.
@@ -981,7 +984,7 @@ namespace CustomerApp.ViewModels
 
                 // This seeds CurrentMapSpan from the visible region.
                 // GetFilterBoundaryFromCurrentMapSpan needs a span to build the search boundary.
-                if (PrevMapSpan == null && MapIsVisible)
+                if (MapIsVisible)
                 {
                     var toFirstSearchBounds = new Bounds(Region.NearLeft, Region.FarRight);
                     CurrentMapSpan = MapSpan.FromBounds(toFirstSearchBounds);
