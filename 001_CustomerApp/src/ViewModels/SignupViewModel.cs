@@ -356,12 +356,23 @@ namespace CustomerApp.ViewModels
                             await _NavigationService.GoToPage<ConfirmEmailViewModel>(IsOnboarding ? "Onboarding" : null);
                     });
                 }
+                else
+                {
+                    // The account exists but login did not complete, so the user is sent to log in.
+                    _MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        await _PopupService.DisplayToastNotification("Your account was created, but we could not log you in. Please log in.", "error", 5000);
+                        await ExecuteGoToLoginCommand();
+                    });
+                }
             }
             catch (Exception e)
             {
-                // Exceptions are only logged and no message is shown; the busy flag is still reset
+                // Exceptions are logged and a message is shown; the busy flag is still reset
                 // in finally.
                 _Logger.Error("Unable to signup", e);
+                _MainThread.BeginInvokeOnMainThread(async () =>
+                    await _PopupService.DisplayToastNotification("There was a problem signing up, please try again.", "error", 5000));
             }
             finally
             {
