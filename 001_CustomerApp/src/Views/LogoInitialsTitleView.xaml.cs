@@ -18,7 +18,7 @@ namespace CustomerApp.Views
         /// Default true keeps the initials circle shown unless a page sets this to false; the XAML
         /// binds the circle's IsVisible to this value by reference to the view.
         /// </summary>
-        public readonly BindableProperty IsProfileVisibleProperty = BindableProperty.Create("IsProfileVisible", typeof(Boolean), typeof(LogoInitialsTitleView), true);
+        public static readonly BindableProperty IsProfileVisibleProperty = BindableProperty.Create("IsProfileVisible", typeof(Boolean), typeof(LogoInitialsTitleView), true);
 
         public LogoInitialsTitleView()
         {
