@@ -433,7 +433,7 @@ namespace CustomerApp.Common.Constants
         public const string FilterListingPageComingSoonLabel = nameof(FilterListingPageComingSoonLabel);
         public const string FilterListingPageComingSoonCheckBox = nameof(FilterListingPageComingSoonCheckBox);
         public const string FilterListingPageLanvilioHomesOnlyLabel = nameof(FilterListingPageLanvilioHomesOnlyLabel);
-        public const string FilterListingPageLanvilioHomesOnlyCheckBox = nameof(FilterListingPageLanvilioHomesOnlyLabel);
+        public const string FilterListingPageLanvilioHomesOnlyCheckBox = nameof(FilterListingPageLanvilioHomesOnlyCheckBox);
         public const string FilterListingPageLanvilioInstantAccessOnlyLabel = nameof(FilterListingPageLanvilioInstantAccessOnlyLabel);
         public const string FilterListingPageLanvilioInstantAccessOnlyCheckBox = nameof(FilterListingPageLanvilioInstantAccessOnlyCheckBox);
         public const string FilterListingPageLearnMoreLabelLink = nameof(FilterListingPageLearnMoreLabelLink);
