@@ -43,6 +43,7 @@ namespace CustomerApp.Common.Converters
                 IncludeForSale = savedSearchResponse.Filters.IncludeForSale.GetValueOrDefault(false),
                 IncludeUnderContract = savedSearchResponse.Filters.IncludeUnderContract.GetValueOrDefault(false),
                 LanvilioHomesOnly = savedSearchResponse.Filters.LanvilioHomesOnly.GetValueOrDefault(false),
+                InstantAccessOnly = savedSearchResponse.Filters.InstantAccessOnly.GetValueOrDefault(false),
                 City = savedSearchResponse.City.HumanizeString(),
                 PropertyType = savedSearchResponse.Filters.PropertyType,
                 IncludeSfdHomes = ShouldIncludePropertyType(propertyTypes, "Single Family"),
