@@ -14,6 +14,8 @@ namespace CustomerApp.Common.Extensions
         {
             var type = value.GetType();
             var memberInfo = type.GetMember(value.ToString());
+            if (memberInfo.Length == 0)
+                return null;
             var attributes = memberInfo[0].GetCustomAttributes(typeof(T), false);
             return attributes.Length > 0
                 ? (T)attributes[0]
