@@ -25,7 +25,7 @@ namespace CustomerApp.Common.Extensions
         /// </summary>
         public static IEnumerable<T> IfNullOrEmptyUseBackup<T>(this IEnumerable<T> nullable, IEnumerable<T> backup)
         {
-            var enumerable = nullable as T[] ?? nullable.ToArray();
+            var enumerable = nullable as T[] ?? nullable?.ToArray();
             return enumerable.IsNullOrEmpty() ? backup : enumerable;
         }
 
