@@ -88,7 +88,7 @@ namespace CustomerApp.Common.Models
         public override int GetHashCode()
         {
             // Uses the same two fields as Equals, so equal ids hash alike.
-            return 13 * Id.GetHashCode() ^ Source.GetHashCode();
+            return 13 * (Id?.GetHashCode() ?? 0) ^ Source.GetHashCode();
         }
 
         public override string ToString()
