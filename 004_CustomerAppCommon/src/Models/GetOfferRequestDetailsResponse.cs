@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace CustomerApp.Common.Models
@@ -623,7 +624,7 @@ namespace CustomerApp.Common.Models
                     return Price;
                 }
 
-                return string.Format("{0:C0}", Convert.ToInt64(Convert.ToDouble(Price)));
+                return string.Format("{0:C0}", Convert.ToInt64(Convert.ToDouble(Price, CultureInfo.InvariantCulture)));
             }
         }
 
