@@ -14,7 +14,7 @@ namespace CustomerApp.Common.Models
             get { return _name; }
             set
             {
-                Regex rgx = new Regex("/[^a-zA-Z +]/g");
+                Regex rgx = new Regex("[^a-zA-Z +]");
                 // A null value throws ArgumentNullException here.
                 _name = rgx.Replace(value, "");
             }
