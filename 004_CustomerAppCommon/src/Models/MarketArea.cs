@@ -15,7 +15,7 @@ namespace CustomerApp.Common.Models
             get { return _name; }
             set
             {
-                Regex rgx = new Regex("/[^a-zA-Z+]/g");
+                Regex rgx = new Regex("[^a-zA-Z+]");
                 _name = rgx.Replace(value, "");
             }
         }
