@@ -166,8 +166,9 @@ namespace CustomerApp.ViewModels
 
 			// Set New Selected Market
 			_Preferences.CurrentMarket = SelectedMarket;
-			// Cleared so no bounds from the previous market carry over to the new one.
+			// Cleared so no bounds or map position from the previous market carry over to the new one.
 			_Preferences.CurrentBounds = null;
+			_Preferences.CurrentPosition = null;
 
 			// Select New Market in List for UI
 			MarketAreas.First(x => x.Name == SelectedMarket.Name).IsSelected = true;
