@@ -60,6 +60,12 @@ namespace CustomerApp.Tests
         {
             StartOnTabs();
             Phone.WaitFor("5 homes");
+            // The map is moved once before the market changes; the new market's search must not
+            // keep this area.
+            System.Threading.Thread.Sleep(1000);
+            var map = (Map)Phone.Screen().Items.First(i => i.AutomationId == "SearchPageMapView").Element;
+            Phone.MainThread.Invoke(() => map.SendCameraIdled(MapSpan.FromBounds(new Bounds(new Position(33.33, -111.87), new Position(33.47, -111.64)))));
+            Phone.WaitFor("960 E Main St");
             Phone.Tap("SearchPageFilterIcon");
             Phone.Type("FilterListingPageBedroomsPicker", "4+");
             Phone.Tap("ApplyCommandButton");
@@ -80,7 +86,7 @@ namespace CustomerApp.Tests
             Assert.Null(FreshIOC.Container.Resolve<IFilterRepository>().GetTotalFiltersChanged());
             Phone.Tab(0);
             // The map has moved to the new market.
-            var map = (Map)Phone.Screen().Items.First(i => i.AutomationId == "SearchPageMapView").Element;
+            map = (Map)Phone.Screen().Items.First(i => i.AutomationId == "SearchPageMapView").Element;
             var centre = Phone.MainThread.Invoke(() => map.VisibleRegion.Center);
             Assert.True(Math.Abs(centre.Latitude - 32.78) < 0.1 && Math.Abs(centre.Longitude + 96.8) < 0.1, centre.ToString());
             Phone.Tap("SearchPageMapListIcon");
