@@ -189,6 +189,7 @@ namespace CustomerApp.Tests
             SaveSearch("Mesa pools", "mesa", filters => filters.MustHavePool = true);
             SaveSearch("Tempe", "tempe", filters => filters.MinimumBedrooms = 1);
             SaveSearch("Nowhere", "nowhere", filters => filters.MustHavePool = true);
+            SaveSearch("Mesa instant access", "mesa", filters => filters.InstantAccessOnly = true);
 
             Phone.Tab(1);
             Phone.Tab(2);
@@ -203,6 +204,13 @@ namespace CustomerApp.Tests
             Assert.True(screen.Contains("1 homes"));
             Assert.Equal("1506 E Southern Ave", Pins(screen).Single().Address);
             Assert.Contains(screen.Items, item => item.Kind == "tabs" && item.Text.Contains("0 Listings*"));
+
+            // A saved search keeps its instant-access-only filter.
+            Phone.Tab(2);
+            Phone.Tap("Mesa instant access");
+            screen = Phone.WaitFor("960 E Main St");
+            Assert.True(screen.Contains("2 homes"));
+            Assert.Equal(new[] { "960 E Main St", "1506 E Southern Ave" }, Pins(screen).Select(pin => pin.Address));
         }
 
         [Fact]
