@@ -129,14 +129,7 @@ namespace CustomerApp.Controls
 
             control.doneItemSourceChanged = true;
 
-            IEnumerable template10ItemsSource = null;
-            try
-            {
-                template10ItemsSource = newValue as IEnumerable;
-            }
-            catch (Exception)
-            {
-            }
+            var itemsSource = newValue as IEnumerable;
 
             // Detaches from the previous collection so its changes no longer alter these children.
             if (oldValue is INotifyCollectionChanged observableOld)
@@ -152,9 +145,9 @@ namespace CustomerApp.Controls
             // A new source always rebuilds every child from scratch.
             control.Children.Clear();
 
-            if (template10ItemsSource != null)
+            if (itemsSource != null)
             {
-                foreach (var child in template10ItemsSource)
+                foreach (var child in itemsSource)
                 {
                     var childView = CreateChildViewFor(control.ItemTemplate, child, control);
                     control.Children.Add(childView);

@@ -671,7 +671,7 @@ namespace CustomerApp.ViewModels
             await CoreMethods.DisplayAlert("Search", "Search", AppResources.ButtonOk);
         }
 
-        private void HandleShowToastMessage(IMessagingService arg1, ShowToastParams showToastParams)
+        private void HandleShowToastMessage(IMessagingService messagingService, ShowToastParams showToastParams)
         {
             // A null colour name or a null message keeps the previous value, so a toast can change
             // only its text or only its colour.

@@ -51,7 +51,7 @@ namespace CustomerApp.ViewModels
 		/// Set when LetMeInCommand starts and cleared on every way out of it, so taps made while an
 		/// attempt is still running are ignored.
 		/// </summary>
-		private volatile bool _isSubmittinIaRequest;
+		private volatile bool _isSubmittingIaRequest;
         #endregion
 
         #region -- Public properties --
@@ -331,12 +331,12 @@ namespace CustomerApp.ViewModels
 
         private async Task ExecuteLetMeInCommand()
         {
-            if(_isSubmittinIaRequest)
+            if(_isSubmittingIaRequest)
 			{
 				return;
 			}
 
-			_isSubmittinIaRequest = true;
+			_isSubmittingIaRequest = true;
             SetBusyFlag();
 
 			// This goes through the failure handler, so it counts as an attempt and resets the
@@ -352,7 +352,7 @@ namespace CustomerApp.ViewModels
 			if (_SettingsService.IsMockLocation)
 			{
 				await _PopupService.DisplayAlertPopup(AppResources.TitleUhOh, AppResources.ButtonOk, AppResources.MessageInstantAccessMockLocation);
-				_isSubmittinIaRequest = false;
+				_isSubmittingIaRequest = false;
 				SetBusyFlag(false);
 				return;
 			}
@@ -362,7 +362,7 @@ namespace CustomerApp.ViewModels
 			if (!_InstantAccessService.IsInCodeDistance(ListingSummary.Coordinate.ToMapPosition()))
 			{
 				await _PopupService.DisplayAlertPopup(AppResources.TitleTooFar, AppResources.ButtonOk, AppResources.MessageInstantAccessTooFar);
-				_isSubmittinIaRequest = false;
+				_isSubmittingIaRequest = false;
 				SetBusyFlag(false);
 				return;
 			}
@@ -394,7 +394,7 @@ namespace CustomerApp.ViewModels
             ShowImInButton = true;
             ShowHavingTroubleButton = true;
 
-            _isSubmittinIaRequest = false;
+            _isSubmittingIaRequest = false;
             SetBusyFlag(false);
 
             await _PopupService.DisplayInstantAccessSuccessPopup();
@@ -469,7 +469,7 @@ namespace CustomerApp.ViewModels
                 ShowClickToOpenButton = false;
             }
 
-            _isSubmittinIaRequest = false;
+            _isSubmittingIaRequest = false;
             SetBusyFlag(false);
         }
 

@@ -816,11 +816,11 @@ namespace CustomerApp.ViewModels
 
             var existing = tags.Where(t => SavedHomeTags.Any(s => s.Label == t));
 
-            foreach (var default1 in SavedHomeTags)
+            foreach (var tag in SavedHomeTags)
             {
-                if (!default1.Selected && existing.Any(t => t == default1.Label))
+                if (!tag.Selected && existing.Any(t => t == tag.Label))
                 {
-                    default1.Selected = true;
+                    tag.Selected = true;
                 }
             }
             

@@ -65,8 +65,8 @@ namespace CustomerApp.ViewModels
             _FileSystem = fileSystem ?? throw new ArgumentNullException(nameof(fileSystem));
             _CustomerApiService = customerAppApi ?? throw new ArgumentNullException(nameof(customerAppApi));
 
-            PreviousImageCategoryCommand = new Command(ExecutePreviousImageCategoryCommandAsync);
-            NextImageCategoryCommand = new Command(ExecuteNextImageCategoryCommandAsync);
+            PreviousImageCategoryCommand = new Command(ExecutePreviousImageCategoryCommand);
+            NextImageCategoryCommand = new Command(ExecuteNextImageCategoryCommand);
             ShowMediaActionSheetCommand = new AsyncCommand(ExecuteShowMediaActionSheetCommandAsync);
         }
 
@@ -409,7 +409,7 @@ namespace CustomerApp.ViewModels
         /// <summary>
         /// Wraps to the first category after the last. With 3 categories, index 2 goes to 0.
         /// </summary>
-        private void ExecuteNextImageCategoryCommandAsync()
+        private void ExecuteNextImageCategoryCommand()
         {
             CurrentImageCategoryIndex = CurrentImageCategoryIndex + 1;
             if (CurrentImageCategoryIndex > ImageCategories.Count - 1)
@@ -426,7 +426,7 @@ namespace CustomerApp.ViewModels
         /// <summary>
         /// Wraps to the last category before the first. With 3 categories, index 0 goes to 2.
         /// </summary>
-        private void ExecutePreviousImageCategoryCommandAsync()
+        private void ExecutePreviousImageCategoryCommand()
         {
             CurrentImageCategoryIndex = CurrentImageCategoryIndex - 1;
             if (CurrentImageCategoryIndex < 0)

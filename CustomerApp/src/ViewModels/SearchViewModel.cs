@@ -49,7 +49,7 @@ namespace CustomerApp.ViewModels
         /// This flag is read and written from thread-pool continuations, hence volatile.
         /// </summary>
         private volatile bool _isMapUpdateProcessing;
-        private AutoCompletePrediction _PredicitonSelected;
+        private AutoCompletePrediction _PredictionSelected;
         private ListingViewViewModel _selectedListViewItem;
         private IAsyncCommand _ShowAccountOverviewModalPageCommand;
         private ICommand backGroundTappedCommand;
@@ -443,18 +443,18 @@ namespace CustomerApp.ViewModels
         /// </summary>
         public AutoCompletePrediction PredictionSelected
         {
-            get => _PredicitonSelected;
+            get => _PredictionSelected;
             set
             {
-                if (Equals(_PredicitonSelected, value)) return;
+                if (Equals(_PredictionSelected, value)) return;
 
-                _PredicitonSelected = value;
+                _PredictionSelected = value;
                 RaisePropertyChanged(nameof(PredictionSelected));
 
-                if (_PredicitonSelected == null) return;
+                if (_PredictionSelected == null) return;
 
-                var prediction = _PredicitonSelected;
-                _PredicitonSelected = null;
+                var prediction = _PredictionSelected;
+                _PredictionSelected = null;
 
                 // This blocks until the place lookup completes. Task.Run keeps the awaited call
                 // from needing the blocked caller's context to resume.
