@@ -7,6 +7,8 @@ using ConsoleDevice;
 using CustomerApp.Common.Interfaces;
 using CustomerApp.Common.Models;
 using CustomerApp.Common.Models.CustomerProfile;
+using CustomerApp.Common.Models.Listings;
+using CustomerApp.ViewModels;
 using FreshMvvmExtended;
 using Xamarin.Forms.GoogleMaps;
 using Xunit;
@@ -26,6 +28,9 @@ namespace CustomerApp.Tests
             var screen = Phone.WaitFor("6090 E Roosevelt St");
             Assert.True(screen.Contains("5 homes"));
             Assert.Equal(5, Pins(screen).Count);
+            // The list is built from the result handed in, never from the repository's live one.
+            var search = (SearchViewModel)screen.Items.First(item => item.AutomationId == "SearchPageMapView").Element.BindingContext;
+            Assert.Empty(search.GetOrderedListingViewViewModelsAsync(new List<ListingSummary>(), null).Result);
 
             Phone.Tap("SearchPageMapView", 3);
             Phone.WaitFor("SearchPageListingScroller");

@@ -902,7 +902,7 @@ namespace CustomerApp.ViewModels
                         return listings.OrderBy(l => _geolocationService.DistanceFromUser(new Plugin.Geolocator.Abstractions.Position(l.Coordinate.Latitude, l.Coordinate.Longitude)))
                             .Select(x => new ListingViewViewModel(_FavoritesRepository, _PlatformHelpers, x));
                     default:
-                        return Listings.Select(x => new ListingViewViewModel(_FavoritesRepository, _PlatformHelpers, x));
+                        return listings.Select(x => new ListingViewViewModel(_FavoritesRepository, _PlatformHelpers, x));
                 }
             });
         }
