@@ -86,7 +86,9 @@ namespace CustomerApp.Tests
             Assert.Contains(screen.Items, item => item.Text == "Mesa");
             Assert.Equal("Mesa", Filters().City);
 
-            // The search goes on over the area shown, without the city.
+            // The search goes on over the area shown, without the city. A tap while the pins
+            // still load would be dropped, so the user waits for them.
+            Settle();
             Phone.Tap("SearchPageSelectedPlaceClearButton");
             Settle();
             Assert.False(Phone.Screen().Contains("SearchPageSelectedPlaceClearButton"));
