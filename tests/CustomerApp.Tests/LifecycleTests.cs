@@ -1,5 +1,7 @@
 using System;
 using System.Threading;
+using CustomerApp.Common.Interfaces;
+using FreshMvvmExtended;
 using Plugin.Geolocator;
 using Xunit;
 
@@ -36,6 +38,20 @@ namespace CustomerApp.Tests
             Phone.Resume();
             Settle();
             Assert.True(CrossGeolocator.Current.IsListening);
+
+            // A settings load that finds no customer API service leaves the next resume free to load.
+            var settings = FreshIOC.Container.Resolve<ISettingsService>();
+            var customerApi = FreshIOC.Container.Resolve<ICustomerApiService>();
+            Phone.MainThread.Invoke(() => settings.InstantAccessEnabled = false);
+            FreshIOC.Container.Register<ICustomerApiService>(null);
+            Phone.Sleep();
+            Phone.Resume();
+            Settle();
+            FreshIOC.Container.Register(customerApi);
+            Phone.Sleep();
+            Phone.Resume();
+            Settle();
+            Assert.True(settings.InstantAccessEnabled);
         }
     }
 }

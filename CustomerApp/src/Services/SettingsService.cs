@@ -172,7 +172,6 @@ namespace CustomerApp.Services
         public async Task LoadHelixSettingsAsync()
         {
             if (_isRequestInProcess) return;
-            _isRequestInProcess = true;
 
             var customerApi = FreshIOC.Container.Resolve<ICustomerApiService>();
             if (customerApi == null)
@@ -181,6 +180,7 @@ namespace CustomerApp.Services
                 return;
             }
 
+            _isRequestInProcess = true;
             try
             {
                 // A null settings object resets each value: hours and photo errors to null,
